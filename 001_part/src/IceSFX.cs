@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Ice ambient sound; the clip is set once on Awake and fading comes from Sound.
+/// </summary>
+[Serializable]
+public class IceSFX : Sound
+{
+    #region Variables
+    #region Public
+    public AudioClip snd;
+    #endregion
+    #endregion
+
+    #region Functions
+    public virtual void Awake()
+    {
+        audio.clip = snd;
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+    #endregion
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class TurboIcon : MonoBehaviour
+{
+
+    protected c mainScript;
+
+    public virtual void Start()
+    {
+        // Needs an object named "Static" carrying a "Main" component of type c.
+        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+    }
+
+    public virtual void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            mainScript.Turbo();
+            Missions.collectedTurbos++;
+            this.gameObject.SetActive(false);
+        }
+    }
+
+    public virtual void Update()
+    {
+        // Pickups still in the level vanish once the run is finished.
+        if (GameStats.state == PlayerState.FINISHED) this.gameObject.SetActive(false);
+    }
+
+    public virtual void OnEnable()
+    {
+        // Only appears in default form. The null check covers OnEnable running before Start.
+        if (mainScript && mainScript.GetPlayerType() != "Default") this.gameObject.SetActive(false);
+    }
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum Weapons{
+	
+	Cudgel,
+	Tomahawk,
+	Spear,
+	Bow,
+	Torch
+	
+}
