@@ -40,7 +40,7 @@ private Rect leftHalf;
 private Rect rightHalf;
 private Rect pauseRect;
 
-private Weapons weapon = Weapons.NO_WEAPON;
+private Weapons weapon = Weapons.Cudgel;
 private int numSpears;
 private int numTomahawks;
 private int numBows;
@@ -107,7 +107,7 @@ private int numFireballs;
 	/// recorded height, yPos, and the old one is destroyed.
 	/// </summary>
 	public void  SetPlayer ( string plType  ) {
-		if (GameStats.state == PlayerState.DYING) 
+		if (GameStats.state == PlayerState.Dying) 
 			return;       //nie odbieramy ikony jezeli wlasnie gracz umiera       		
 		if (Invulnerability())
 			return;				
@@ -322,31 +322,31 @@ private int numFireballs;
 	public void  SetWeapon ( Weapons wpn  ) {
 		weapon = wpn;
 		
-		if (wpn ==  Weapons.TOMAHAWK) {
+		if (wpn ==  Weapons.Tomahawk) {
 			numTomahawks = GameStats.numOfTomahawks;
 			numSpears = 0;
 			numBows = 0;
 			numFireballs = 0;
 			mainCamera.SendMessage("initNumWeapons", numTomahawks);
-		} else if (wpn ==  Weapons.SPEAR) {
+		} else if (wpn ==  Weapons.Spear) {
 			numTomahawks = 0;
 			numSpears = GameStats.numOfSpears;
 			numBows = 0;
 			numFireballs = 0;
 			mainCamera.SendMessage("initNumWeapons", numSpears);
-		} else if (wpn ==  Weapons.BOW) {
+		} else if (wpn ==  Weapons.Bow) {
 			numTomahawks = 0;
 			numSpears = 0;
 			numBows = GameStats.numOfBows;
 			numFireballs = 0;
 			mainCamera.SendMessage("initNumWeapons", numBows);
-		} else if (wpn ==  Weapons.FIREBALL) {
+		} else if (wpn ==  Weapons.Torch) {
 			numTomahawks = 0;
 			numSpears = 0;
 			numBows = 0;
 			numFireballs = GameStats.numOfFireballs;
 			mainCamera.SendMessage("initNumWeapons", numFireballs);
-		} else if (wpn ==  Weapons.NO_WEAPON)
+		} else if (wpn ==  Weapons.Cudgel)
 			mainCamera.SendMessage("setNumWeapons", 0);
 		
 		if (Invulnerability()) 
@@ -362,36 +362,36 @@ private int numFireballs;
 	/// </summary>
 	public  void DecreaseWeaponsCount ( ) {
 		switch (weapon) {
-			case Weapons.TOMAHAWK :
+			case Weapons.Tomahawk :
 				numTomahawks --;
 				Missions.numTomahawks++;
 				mainCamera.SendMessage("setNumWeapons", numTomahawks);
 				if (numTomahawks <= 0) 
-					SetWeapon(Weapons.NO_WEAPON);
+					SetWeapon(Weapons.Cudgel);
 				break;
 				
-			case Weapons.SPEAR :
+			case Weapons.Spear :
 				Missions.numSpears++;
 				numSpears --;
 				mainCamera.SendMessage("setNumWeapons", numSpears);
 				if (numSpears <= 0) 
-					SetWeapon(Weapons.NO_WEAPON);				
+					SetWeapon(Weapons.Cudgel);				
 				break;
 				
-			case Weapons.BOW :
+			case Weapons.Bow :
 				Missions.numBows++;
 				numBows --;
 				mainCamera.SendMessage("setNumWeapons", numBows);
 				if (numBows <= 0) 
-					SetWeapon(Weapons.NO_WEAPON);
+					SetWeapon(Weapons.Cudgel);
 				break;
 				
-			case Weapons.FIREBALL :
+			case Weapons.Torch :
 				Missions.numFireballs++;
 				numFireballs --;
 				mainCamera.SendMessage("setNumWeapons", numFireballs);
 				if (numFireballs<= 0) 
-					SetWeapon(Weapons.NO_WEAPON);
+					SetWeapon(Weapons.Cudgel);
 				break;
 		}
 	}
@@ -408,7 +408,7 @@ private int numFireballs;
 	}
 	
 	public void ResumeGame () { //po odpauzowaniu gry przekazujemy kontrolê nad jaskiniowcem graczowi
-		GameStats.state = PlayerState.RUNNING;
+		GameStats.state = PlayerState.Run;
 		Time.timeScale = 1;
 		GameStats.pause = false;
 		worldScript.RestoreSpeed();
@@ -482,7 +482,7 @@ private float lastObstaclePointL3;//j/w trzeci poziom
 private uint caveCounter = 0;//licznik jaskiñ
 private bool isCaveLevel = false;//sprawdzenie czy jest poziom jaskini
 private float changeLevelState;//dystans nastêpnej zmiany stanu poziomu
-private LevelState levelState = LevelState.ANY_PROPS;
+private LevelState levelState = LevelState.Normal;
 private float LEVEL_LENGTH = 370;
 private float CAVE_LEVEL_LENGTH = 70;
 private float NO_PROPS_LENGTH = 15;
@@ -543,7 +543,7 @@ public void  Update (  ) {
     
     // The speed at death is stored once, while GameStats.speed is still nonzero, so RestoreSpeed
     // can bring it back after a resume.
-    if (GameStats.state == PlayerState.DYING && GameStats.speed != 0) {
+    if (GameStats.state == PlayerState.Dying && GameStats.speed != 0) {
         restoreSpeed = GameStats.speed;
         SetSpeed(0);
     }
@@ -552,7 +552,7 @@ public void  Update (  ) {
     worldPos.x -= offset;
     transform.position = worldPos;
     
-    if (GameStats.state == PlayerState.FLYING || GameStats.state == PlayerState.FLYING_DOWN) 
+    if (GameStats.state == PlayerState.Fly2 || GameStats.state == PlayerState.Fly) 
         flight += offset;
     if (mainScript.GetPlayerType() == "RollingRock") 
         onRock += offset;
@@ -563,18 +563,18 @@ public void  Update (  ) {
     if (-transform.position.x > changeLevelState) {
        
         switch (levelState) {
-        case LevelState.ANY_PROPS :
-       		levelState = LevelState.NO_HOLES; //najpierw przejœcie na tryb, w którym nie pojawiaj¹ sie dziury w ziemi
+        case LevelState.Normal :
+       		levelState = LevelState.NoHoles; //najpierw przejœcie na tryb, w którym nie pojawiaj¹ sie dziury w ziemi
       		changeLevelState += NO_HOLES_LENGTH;
         break;
           
-        case LevelState.NO_HOLES :
-       		levelState = LevelState.NO_PROPS;
+        case LevelState.NoHoles :
+       		levelState = LevelState.NoProps;
             randomObjects = null;
             changeLevelState += NO_PROPS_LENGTH;
         break;
 
-        case LevelState.NO_PROPS :
+        case LevelState.NoProps :
         		
             // Leaving a cave picks the next outdoor level. Random.Range with ints excludes the
             // upper bound, so it gives 1 to 3, and the offset is 0.25, 0.5 or 0.75. The loop
@@ -634,13 +634,13 @@ public void  Update (  ) {
             transitionPos.x = transitionPosX;
             transition.position = transitionPos;
             
-            levelState = LevelState.TRANSITION;
+            levelState = LevelState.ShowTransition;
             changeLevelState += TRANSITION_LENGTH;
             
         break;
 
-        case LevelState.TRANSITION :
-        	levelState = LevelState.ANY_PROPS;
+        case LevelState.ShowTransition :
+        	levelState = LevelState.Normal;
 
             if (levelType == "CAVE") 
             	GameStats.unlockedLevelCave = true;
@@ -680,8 +680,8 @@ public void  Update (  ) {
         // above 0.8) brings the hole, but never during NO_HOLES or NO_PROPS, so the run into a
         // transition stays solid.
         if (g2 != groundHole) {
-        	if (levelState != LevelState.NO_HOLES && 
-        		levelState != LevelState.NO_PROPS &&
+        	if (levelState != LevelState.NoHoles && 
+        		levelState != LevelState.NoProps &&
         		Random.value > 0.8f)
         		g1 = groundHole;
         	else
@@ -698,8 +698,8 @@ public void  Update (  ) {
     }
 
     //generowanie przeszkód
-    if (levelState != LevelState.TRANSITION &&
-    	levelState != LevelState.NO_PROPS) {
+    if (levelState != LevelState.ShowTransition &&
+    	levelState != LevelState.NoProps) {
     	
         // Every entry counts down its pause by the distance scrolled, not by time, so spacing
         // stays the same at any speed.
@@ -721,7 +721,7 @@ public void  Update (  ) {
             // flagged as forced. The lane end also moves forward by width plus a 0.1 gap, so
             // queued obstacles never overlap.
             if (randomObjects[i].width > 0&& !randomObjects[i].GetForce()) {
-                if (randomObjects[i].levelDepth == LevelDepth.ONE) { 
+                if (randomObjects[i].levelDepth == LevelDepth.L1) { 
                     if (-transform.position.x < lastObstaclePointL1) {
                         randomObjects[i].SetPause(lastObstaclePointL1 + transform.position.x + randomObjects[i].width);
                         lastObstaclePointL1 += randomObjects[i].width + 0.1f;
@@ -730,7 +730,7 @@ public void  Update (  ) {
                     } else
                         lastObstaclePointL1 = Mathf.Max(lastObstaclePointL1, -transform.position.x + randomObjects[i].width + 0.1f);
                     
-                } else if (randomObjects[i].levelDepth == LevelDepth.TWO) {
+                } else if (randomObjects[i].levelDepth == LevelDepth.L2) {
                     if (-transform.position.x < lastObstaclePointL2) {
                         randomObjects[i].SetPause(lastObstaclePointL2 + transform.position.x + randomObjects[i].width);
                         lastObstaclePointL2 += randomObjects[i].width + 0.1f;
@@ -751,7 +751,7 @@ public void  Update (  ) {
                 }
             }        		  
             
-            if (randomObjects[i].width > 0 && randomObjects[i].levelDepth == LevelDepth.ONE) { 
+            if (randomObjects[i].width > 0 && randomObjects[i].levelDepth == LevelDepth.L1) { 
                 // Obstacles spawn at x DISTANCE (15). A front-lane obstacle whose half width would
                 // overlap the hole span (hole x plus 6.2 to 12.2) is dropped for this frame and
                 // spawns later.
@@ -765,7 +765,7 @@ public void  Update (  ) {
             // pauseEarlier entries stop at the start of NO_HOLES, and some entries are barred for
             // the current player form. These cases only clear the force flag and keep the old
             // pause, so they are tried again next frame.
-            if (levelState == LevelState.NO_HOLES && randomObjects[i].pauseEarlier == true)
+            if (levelState == LevelState.NoHoles && randomObjects[i].pauseEarlier == true)
                 randomObjects[i].SetForce(false);
             else if (randomObjects[i].playersDisabled.defaultPlayer && mainScript.GetPlayerType() == "Default")
                 randomObjects[i].SetForce(false);
@@ -779,9 +779,9 @@ public void  Update (  ) {
             float objLocator = 0;
             // HIGH obstacles spawn between height 1 and 6, LOW between 3.5 and 6. Other types stay
             // at 0.
-            if (randomObjects[i].objectType == RandomObjectType.HIGH) 
+            if (randomObjects[i].objectType == RandomObjectType.Air) 
                 objLocator = Random.Range(1.0f, 6.0f);
-            else if (randomObjects[i].objectType == RandomObjectType.LOW) 
+            else if (randomObjects[i].objectType == RandomObjectType.DiamondAir) 
                 objLocator = Random.Range(3.5f, 6.0f);
 
             tmp = ObjectCreator.Create(randomObjects[i].@object, new Vector3(DISTANCE, objLocator, randomObjects[i].offsetZ), Quaternion.identity);

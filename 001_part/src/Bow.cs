@@ -5,13 +5,13 @@ using System;
 public class Bow : MonoBehaviour
 {
 
-    protected c mainScript;
+    protected MainScript mainScript;
 
     public virtual void Start()
     {
-        // Needs an object named "Static" with a "Main" component of type c in the scene; without
+        // Needs an object named "Static" with a "MainScript" component in the scene; without
         // it mainScript stays null and the touch call below fails.
-        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+        mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
     }
 
     public virtual void OnTriggerEnter(Collider other)

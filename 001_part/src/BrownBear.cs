@@ -11,8 +11,8 @@ public class BrownBear : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		// No attack once dead or while the player stands on an enemy.
-		if (!dead && GameStats.state != PlayerState.OnEnemy)
+		// No attack once dead or while the player is dying.
+		if (!dead && GameStats.state != PlayerState.Dying)
 			animation.CrossFade("BrownBear_attack");
 	}
 
@@ -70,10 +70,10 @@ public class BrownBear : MonoBehaviour
 	{
 		if (GameStats.pause) return;
 		// Moves left at 0.9 units per second only while the walk animation plays. It starts
-		// walking once the player is on an enemy.
+		// walking once the player is dying.
 		if (animation.IsPlaying("BrownBear_walk"))
 			transform.position = new Vector3(transform.position.x - Time.deltaTime * 0.9f, transform.position.y, transform.position.z);
-		else if (GameStats.state == PlayerState.OnEnemy)
+		else if (GameStats.state == PlayerState.Dying)
 			animation.CrossFade("BrownBear_walk");
 	}
 	public virtual void OnEnable()

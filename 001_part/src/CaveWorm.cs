@@ -10,7 +10,7 @@ public class CaveWorm : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		if(!dead && GameStats.state != PlayerState.DEAD)
+		if(!dead && GameStats.state != PlayerState.Dying)
 		animation.Play("CaveWorm_attack");
 	}
 
@@ -76,7 +76,7 @@ public class CaveWorm : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if(GameStats.state == PlayerState.DEAD)
+		if(GameStats.state == PlayerState.Dying)
 			animation.CrossFade("CaveWorm_idle");
 
 

@@ -5,12 +5,12 @@ using System;
 public class Fly : MonoBehaviour
 {
 
-    protected c mainScript;
+    protected MainScript mainScript;
 
     public virtual void Start()
     {
-        // Needs an object named "Static" carrying a "Main" component of type c.
-        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+        // Needs an object named "Static" carrying a "MainScript" component.
+        mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
     }
 
     public virtual void OnTriggerEnter(Collider other)
@@ -26,7 +26,7 @@ public class Fly : MonoBehaviour
     public virtual void Update()
     {
         // Pickups still in the level vanish once the run is finished.
-        if (GameStats.state == PlayerState.FINISHED) this.gameObject.SetActive(false);
+        if (GameStats.state == PlayerState.Dying) this.gameObject.SetActive(false);
     }
 
     public virtual void OnEnable()

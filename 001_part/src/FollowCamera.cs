@@ -10,12 +10,12 @@ public class FollowCamera : MonoBehaviour
 	public float max = 4.3f;
 	public float jumpH = 7.5f;
 	private Vector2 velocity;
-	private c mainScript;
+	private MainScript mainScript;
 	private float coef;
 
 	public virtual void Start()
 	{
-		mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+		mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
 		// Height-to-camera ratio: (4.3 - 3.1) / 7.5 = 0.16 per unit of height.
 		coef = (max - min)/jumpH;
 	}

@@ -10,7 +10,7 @@ public class IceWorm : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		if(!dead && GameStats.state != PlayerState.DEAD)
+		if(!dead && GameStats.state != PlayerState.Dying)
 			animation.Play("IceWorm_attack");
 	}
 	
@@ -74,7 +74,7 @@ public class IceWorm : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if(GameStats.state == PlayerState.DEAD)
+		if(GameStats.state == PlayerState.Dying)
 			animation.CrossFade("IceWorm_idle");
 
 

@@ -10,7 +10,7 @@ public class LavaWorm : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		if(!dead && GameStats.state != PlayerState.DEAD)
+		if(!dead && GameStats.state != PlayerState.Dying)
 			animation.Play("LavaWorm_attack");
 	}
 
@@ -73,7 +73,7 @@ public class LavaWorm : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if(GameStats.state == PlayerState.DEAD)
+		if(GameStats.state == PlayerState.Dying)
 			animation.CrossFade("LavaWorm_idle");
 
 

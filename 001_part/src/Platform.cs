@@ -15,7 +15,7 @@ public class Platform : MonoBehaviour
     #endregion
 
     #region Private
-    private c mainScript;
+    private MainScript mainScript;
     private BoxCollider colider;
     private GameObject obstacle;
     private bool haveObstacle;
@@ -25,7 +25,7 @@ public class Platform : MonoBehaviour
     #region Functions
     public virtual void Start()
     {
-        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+        mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
         colider = (BoxCollider) gameObject.GetComponent(typeof(BoxCollider));
     }
 

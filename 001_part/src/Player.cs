@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 /// <summary>
 /// Base for the player forms. It keeps the body inside a height band; the form-specific actions are
@@ -20,12 +21,12 @@ public class Player : MonoBehaviour
 
     protected CharacterController controller;
     protected Vector3 moveDirection = Vector3.zero;
-    protected c mainScript;
+    protected MainScript mainScript;
 
     public virtual void Start()
     {
         controller = (CharacterController)GetComponent(typeof(CharacterController));
-        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+        mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
     }
     /// <summary>
     /// These do nothing here, so a form that lacks an action can simply ignore the call.
@@ -38,6 +39,13 @@ public class Player : MonoBehaviour
     public virtual void SetSpeed(int s) { }
     public virtual void Slowdown(float time) { }
     public virtual void Turbo() { }
+    public virtual void OnEnable() { }
+    public virtual void OnTriggerEnter(Collider other) { }
+    public virtual void TriggerEnter(Collider other) { }
+    public virtual IEnumerator Shoot() { yield break; }
+    public virtual void Die() { }
+    public virtual void OnItemPurchased(com.soomla.unity.PurchasableVirtualItem pvi) { }
+    public virtual IEnumerator Menu() { yield break; }
 
     /// <summary>
     /// The base form is never airborne or dead. Subclasses override these.

@@ -424,7 +424,7 @@ public override void OnTriggerEnter(Collider other){
 	
 	public override void SetWeapon(Weapons wpn){
 		switch(wpn){
-		case Weapons.Default:
+		case Weapons.Cudgel:
 			weapon = null;
 			weaponAnimation = "CM_toljaga_";
 			break;

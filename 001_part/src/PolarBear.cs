@@ -14,7 +14,7 @@ public class PolarBear : MonoBehaviour
 	
 	public virtual void Attack()
 	{
-		if(!dead && GameStats.state != PlayerState.DEAD)
+		if(!dead && GameStats.state != PlayerState.Dying)
 			animation.CrossFade("PolarBear_attack");
 	}
 	
@@ -109,7 +109,7 @@ public class PolarBear : MonoBehaviour
 			transform.position = position;
 		}
 		else
-			if(GameStats.state == PlayerState.DEAD)
+			if(GameStats.state == PlayerState.Dying)
 			animation.CrossFade("PolarBear_walk");
 	}
 

@@ -11,7 +11,7 @@ public class Sabretooth : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		if(!dead && GameStats.state != PlayerState.DEAD)
+		if(!dead && GameStats.state != PlayerState.Dying)
 			animation.Play("Sabretooth_udarac");
 	}
 	
@@ -22,7 +22,7 @@ public class Sabretooth : MonoBehaviour
 	public virtual void Die(string tag)
 	{
 		// Ignored once the player is dead.
-		if(GameStats.state != PlayerState.DEAD)
+		if(GameStats.state != PlayerState.Dying)
 		{
 			this.gameObject.tag = "Untagged";
 			animation.Play("Sabretooth_zgnjecen");
@@ -110,7 +110,7 @@ public class Sabretooth : MonoBehaviour
 			transform.position = position;
 		}
 		else
-			if(GameStats.state == PlayerState.DEAD)
+			if(GameStats.state == PlayerState.Dying)
 			animation.CrossFade("Sabretooth_walk");
 	}
 	

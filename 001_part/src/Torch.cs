@@ -5,12 +5,12 @@ using System;
 public class Torch : MonoBehaviour
 {
 
-    protected c mainScript;
+    protected MainScript mainScript;
 
     public virtual void Start()
     {
-        // Needs an object named "Static" carrying a "Main" component of type c.
-        mainScript = GameObject.Find("Static").GetComponent("Main") as c;
+        // Needs an object named "Static" carrying a "MainScript" component.
+        mainScript = GameObject.Find("Static").GetComponent("MainScript") as MainScript;
     }
 
     public virtual void OnTriggerEnter(Collider other)

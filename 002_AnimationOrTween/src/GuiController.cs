@@ -32,8 +32,8 @@ public class GuiController : MonoBehaviour
 		// check that may need it.
 		if (GameStats.firstTime)
 		{
-			Ad.ls = new LocationService();
-			Ad.ls.Start();
+			Ad.locationService = new LocationService();
+			Ad.locationService.Start();
 		}
 
 		// Celebration flags reset on every menu load, so each of alltime, month and week can be

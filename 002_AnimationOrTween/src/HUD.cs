@@ -68,7 +68,7 @@ public class HUD : MonoBehaviour
 		{
 			// Pause cannot be opened while dead or already paused; Escape acts as the pause button
 			// only while the button is visible.
-			if (GameStats.state == PlayerState.Dead || GameStats.pause)
+			if (GameStats.state == PlayerState.Dying || GameStats.pause)
 			{
 				NGUITools.SetActive(btnPause, false);
 			}
@@ -263,7 +263,7 @@ public class HUD : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every weapon icon first so exactly one, or the empty icon for None, stays visible.
+	/// Hides every weapon icon first so exactly one, or the empty icon for the cudgel, stays visible.
 	/// </summary>
 	private void setWeapon(Weapons weapon)
 	{
@@ -291,7 +291,7 @@ public class HUD : MonoBehaviour
 				iconTorch.SetActive(true);
 				break;
 				
-			case Weapons.None:
+			case Weapons.Cudgel:
 				iconEmptyWeapons.SetActive(true);
 				break;
 		}

@@ -41,7 +41,7 @@ public class MissionsGUI : MonoBehaviour
 						break;
 
 				case "ButtonClose":
-						if(GameStats.state == PlayerState.end){
+						if(GameStats.state == PlayerState.Dying){
 							// A rank-up needs 5 completed missions, or only 3 once the rank is 13.
 							if(PlayerPrefs.GetInt("completeMissions")>=5 || (PlayerPrefs.GetInt("rank")==13 && PlayerPrefs.GetInt("completeMissions")>=3)){
 								RankUp();
@@ -166,7 +166,7 @@ public class MissionsGUI : MonoBehaviour
 						&& Missions.missionComplete ["mission3"]) {
 						complete3.SetActive (true);
 				}
-				if (GameStats.state == PlayerState.end) {
+				if (GameStats.state == PlayerState.Dying) {
 						Missions.UpdateMissions ();
 				}
 		}
