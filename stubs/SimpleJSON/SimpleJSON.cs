@@ -70,7 +70,7 @@ namespace SimpleJSON
 		Dictionary<string, JSONNode> map = new Dictionary<string, JSONNode>();
 		public override JSONNode this[string key] { get { return map.TryGetValue(key, out var n) ? n : null; } set { map[key] = value; } }
 		public override int Count { get { return map.Count; } }
-		public override string ToString() { return "{" + string.Join(",", map.Select(p => JsonSerializer.Serialize(p.Key) + ":" + p.Value)) + "}"; }
+		public override string ToString() { return "{" + string.Join(",", map.Select(p => JsonSerializer.Serialize(p.Key) + ":" + (p.Value == null ? "null" : p.Value.ToString()))) + "}"; }
 	}
 
 	public static class JSON

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static List<string> gui = new List<string>();
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => g.activeInHierarchy).ToArray(); } }
 
 		/// <summary>Replaces the scene now: objects not kept across loads go, the builder makes the new ones, then they wake.</summary>
 		public static void LoadLevel(string name)
