@@ -16,12 +16,12 @@ public static partial class Scenes
 		{
 			Entry(Pickup<Tomahawk>("TomahawkIcon"), 16, 150), Entry(Pickup<MagnetIcon>("MagnetIcon"), 56, 300),
 			Entry(Pickup<Spear>("SpearIcon"), 125, 300), Entry(Pickup<Fly>("LeafIcon"), 140, 300),
-			Entry(Pickup<RollingRock>("RollingRockIcon"), 170, 300), Entry(Pickup<TurboIcon>("TurboIcon"), 200, 300),
-			Entry(Pickup<Bow>("BowIcon"), 215, 300), Entry(Pickup<Torch>("TorchIcon"), 235, 300),
+			Entry(Pickup<RollingRock>("RollingRockIcon"), 185, 300), Entry(Pickup<TurboIcon>("TurboIcon"), 225, 300),
+			Entry(Pickup<Bow>("BowIcon"), 240, 300), Entry(Pickup<Torch>("TorchIcon"), 255, 300),
 		};
 		engine.randomPropsForest = Table("Forest", pickups,
 			Entry(gems, 10, 40, 6), Entry(bats, 24, 90), Entry(highGems, 34, 40),
-			Entry(Obstacle<ForestSpikes>("ForestSpikes", "Obstacle01"), 95, 80, 1.5f), Entry(geyser, 105, 100, 1.5f),
+			Entry(Obstacle<ForestSpikes>("ForestSpikes", "Obstacle01"), 95, 80, 1.5f), Entry(geyser, 105, 30, 1.5f),
 			Entry(Platform<PlatformCounterForest>("ForestPlatform"), 150, 100, 4),
 			Entry(Obstacle<RollingTrunk>("RollingTrunk", "Obstacle02"), 250, 120, 1.5f),
 			Entry(Rolling<ForestRollingRock>("ForestRollingRock"), 270, 120, 1.5f),

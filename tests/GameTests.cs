@@ -1,0 +1,113 @@
+using System.Linq;
+using Xunit;
+using static Play;
+
+public class GameTests
+{
+	[Fact]
+	public void RunStartsOnTapAndHudShowsDistance()
+	{
+		var play = Run(ToGame + "wait 1\nshow\n" + Tap + "wait 3\nshow\n");
+		Assert.Contains("label TapToPlay: Tap to play", play.Shows[0]);
+		Assert.Equal(0, Meters(play.Shows[0]));
+		int meters = Meters(play.Shows[1]);
+		Assert.InRange(meters, 15, 20);
+		Assert.DoesNotContain("TapToPlay", play.Shows[1]);
+		Assert.Contains("label Hud/LabelDistance: " + meters + "m", play.Shows[1]);
+	}
+
+	[Fact]
+	public void JumpThenDoubleJumpWithButtonAndOnScreenJump()
+	{
+		var play = Run(ToGame + Tap + "wait 1\nbutton Jump\nwait 0.1\nshow\nbutton Jump\nwait 0.034\nshow\nwait 2\nshow\npress Hud/ButtonJump\nwait 0.1\nshow\n");
+		Assert.Equal("Jump", Status(play.Shows[0], "state"));
+		Assert.Equal("DoubleJump", Status(play.Shows[1], "state"));
+		Assert.Equal("Run", Status(play.Shows[2], "state"));
+		Assert.Equal("Jump", Status(play.Shows[3], "state"));
+	}
+}
+
+public class GameJobTests
+{
+	[Fact]
+	public void LevelsCycleFromForestThroughCaveWithSpeedTiers()
+	{
+		var play = Run(ToGame + Tap + "wait 10\nshow\nwait 62\nshow\nwait 12\nshow\n");
+		Assert.Contains("audio ForestSFX", play.Shows[0]);
+		Assert.Equal("Run", Status(play.Shows[0], "state"));
+		Assert.InRange(Meters(play.Shows[1]), 420, 460);
+		Assert.Contains("audio CaveSFX", play.Shows[1]);
+		Assert.DoesNotContain("audio ForestSFX", play.Shows[1]);
+		Assert.True(Meters(play.Shows[2]) > 500);
+		Assert.Equal("RunFast", Status(play.Shows[2], "state"));
+		Assert.Matches("audio (Ice|Lava|Forest)SFX", play.Shows[2]);
+		Assert.DoesNotContain("audio CaveSFX", play.Shows[2]);
+	}
+
+	const string GeyserAndHoleMissions = "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"Mission1key\":\"geyserJump\",\"Mission1value\":1,\"Mission1desc\":\"Geyser\",\"Mission2key\":\"killedBy.Hole\",\"Mission2value\":1,\"Mission2desc\":\"Hole\"}";
+	const string PauseMissions = "click Hud/ButtonPause\nclick PausePanel/ButtonMissions\nwait 0.1\nshow\nclick Missions/Camera/ButtonClose\n";
+
+	[Fact]
+	public void SpikesSlowGeyserLaunchesAndHoleKills()
+	{
+		var play = Run(ToGame + Tap + "wait 1.5\nclick Missions/Camera/ButtonOK\nwait 17.8\nshow\nwait 26.8\n" + PauseMissions + "wait 2.6\n" + PauseMissions + "wait 42\nshow\nwait 4\nshow\n", GeyserAndHoleMissions);
+		Assert.Equal("FallDown", Status(play.Shows[0], "state"));
+		Assert.InRange(Meters(play.Shows[0]), 110, 116);
+		Assert.DoesNotContain("Mission1/Complete", play.Shows[1]);
+		Assert.Contains("sprite Missions/Camera/Content/Mission1/Complete", play.Shows[2]);
+		Assert.DoesNotContain("Mission2/Complete", play.Shows[2]);
+		Assert.Equal("Dying", Status(play.Shows[3], "state"));
+		Assert.Contains("label EndOfGame/First/LabelMeters", play.Shows[4]);
+		Assert.Contains("label EndOfGame/First/LabelSeconds", play.Shows[4]);
+	}
+
+	[Fact]
+	public void WeaponPickedUpFiredCountedAndEmptiedBackToCudgel()
+	{
+		var play = Run(ToGame + Tap + "wait 5.2\nshow\nbutton Fire1\nwait 0.6\nbutton Fire1\nwait 0.5\nshow\nbutton Fire1\nwait 0.5\nshow\n");
+		Assert.Equal("Tomahawk", Status(play.Shows[0], "weapon"));
+		Assert.Contains("sprite Hud/IconTomahawk: Tomahawk", play.Shows[0]);
+		Assert.Contains("sprite Hud/ButtonShoot/Tomahawk", play.Shows[0]);
+		Assert.Contains("sprite Hud/WeaponLines/Line0", play.Shows[1]);
+		Assert.DoesNotContain("Line1", play.Shows[1]);
+		Assert.Equal("Cudgel", Status(play.Shows[2], "weapon"));
+		Assert.Contains("sprite Hud/IconCudgel", play.Shows[2]);
+		Assert.DoesNotContain("WeaponLines", play.Shows[2]);
+		Assert.DoesNotContain("ButtonShoot", play.Shows[2]);
+	}
+
+	[Fact]
+	public void TomahawkKillsBatAndFourGemsDrop()
+	{
+		var killed = Run(ToGame + Tap + "wait 5.2\nshow\nbutton Fire1\nwait 1.5\nshow\n");
+		var missed = Run(ToGame + Tap + "wait 5.2\nwait 1.5\nshow\n");
+		Assert.Equal(5, int.Parse(Status(killed.Shows[0], "gems")));
+		Assert.Equal(9, int.Parse(Status(killed.Shows[1], "gems")));
+		Assert.Equal(5, int.Parse(Status(missed.Shows[0], "gems")));
+	}
+
+	[Fact]
+	public void GemsAreCollectedAndTheMagnetPullsHighOnes()
+	{
+		var play = Run(ToGame + Tap + "wait 10\nshow\nwait 3\nshow\nwait 4\nshow\n");
+		Assert.Equal(5, int.Parse(Status(play.Shows[0], "gems")));
+		Assert.Contains("label Hud/LabelDiamonds: 5", play.Shows[0]);
+		Assert.Contains("sprite Hud/IconMagnet: Magnet", play.Shows[1]);
+		Assert.Equal(10, int.Parse(Status(play.Shows[1], "gems")));
+		Assert.Equal(15, int.Parse(Status(play.Shows[2], "gems")));
+	}
+
+	[Fact]
+	public void PowerUpsRunTheirTimersAndHandBackTheRunner()
+	{
+		var play = Run(ToGame + Tap + "wait 25.8\nshow\nwait 3.5\nshow\nwait 4.8\nshow\nwait 3.5\nshow\nwait 2.7\nshow\nwait 1.2\nshow\n");
+		Assert.Equal("Fly", Status(play.Shows[0], "form"));
+		Assert.Contains("sprite Hud/IconLeaf", play.Shows[0]);
+		Assert.Equal("Default", Status(play.Shows[1], "form"));
+		Assert.Equal("RollingRock", Status(play.Shows[2], "form"));
+		Assert.Contains("sprite Hud/IconRock", play.Shows[2]);
+		Assert.Equal("Default", Status(play.Shows[3], "form"));
+		Assert.Equal("Turbo", Status(play.Shows[4], "state"));
+		Assert.NotEqual("Turbo", Status(play.Shows[5], "state"));
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+/// <summary>
+/// Runs the start as a player would: typed commands in, what each show printed out.
+/// </summary>
+public class Play
+{
+	/// <summary>
+	/// Saved choices that skip the social prompt, tutorial and missions, so the first start goes
+	/// from the ad straight to the game.
+	/// </summary>
+	public const string Returning = "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1}";
+	public const string ToGame = "wait 1\nclick Gui/Ad/Camera/ButtonClose\nwait 0.1\n";
+	public const string Tap = "touch Began 0 0 0 0\n";
+
+	public string Output;
+	public List<string> Shows;
+	public JsonElement Prefs;
+
+	public static Play Run(string commands, string prefs = Returning, string server = "http://127.0.0.1:9")
+	{
+		string file = Path.GetTempFileName();
+		File.WriteAllText(file, prefs);
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		start.Environment["PLAYER_PREFS"] = file;
+		start.Environment["GAME_SERVER"] = server;
+		using var host = Process.Start(start);
+		host.ErrorDataReceived += (s, e) => { };
+		host.BeginErrorReadLine();
+		host.StandardInput.Write(commands + "\nquit\n");
+		host.StandardInput.Close();
+		var play = new Play { Output = host.StandardOutput.ReadToEnd() };
+		host.WaitForExit();
+		play.Shows = play.Output.Split("\n").Aggregate(new List<string> { "" }, (shows, line) =>
+		{
+			shows[shows.Count - 1] += line + "\n";
+			if (line.StartsWith("status ")) shows.Add("");
+			return shows;
+		}).Where(s => s.Contains("status ")).ToList();
+		play.Prefs = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
+		File.Delete(file);
+		return play;
+	}
+
+	/// <summary>
+	/// A value of the status line of a show, such as "meters".
+	/// </summary>
+	public static string Status(string show, string key)
+	{
+		string status = show.Split("\n").First(l => l.StartsWith("status "));
+		return status.Split(' ').First(p => p.StartsWith(key + "=")).Substring(key.Length + 1);
+	}
+
+	public static int Meters(string show)
+	{
+		return int.Parse(Status(show, "meters"));
+	}
+
+	/// <summary>
+	/// Repeats "wait seconds, show" n times.
+	/// </summary>
+	public static string Every(float seconds, int n)
+	{
+		return string.Concat(Enumerable.Repeat("wait " + seconds + "\nshow\n", n));
+	}
+}
