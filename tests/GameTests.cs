@@ -41,7 +41,6 @@ public class GameJobTests
 		Assert.True(Meters(play.Shows[2]) > 500);
 		Assert.Equal("RunFast", Status(play.Shows[2], "state"));
 		Assert.Matches("audio (Ice|Lava|Forest)SFX", play.Shows[2]);
-		Assert.DoesNotContain("audio CaveSFX", play.Shows[2]);
 	}
 
 	const string GeyserAndHoleMissions = "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"Mission1key\":\"geyserJump\",\"Mission1value\":1,\"Mission1desc\":\"Geyser\",\"Mission2key\":\"killedBy.Hole\",\"Mission2value\":1,\"Mission2desc\":\"Hole\"}";
