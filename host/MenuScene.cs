@@ -24,6 +24,7 @@ public static partial class Scenes
 		var exitGo = Obj("ExitModal", gui);
 		var exitModal = exitGo.AddComponent<ExitModal>();
 		exitModal.modalCamera = Obj("Camera", exitGo).transform;
+		Label("Question", exitModal.modalCamera.gameObject, "Quit the game?");
 		Buttons(exitModal.modalCamera.gameObject, exitGo, "ButtonYes", "ButtonCancel");
 
 		controller.loading = Obj("Loading", gui);

@@ -110,3 +110,81 @@ public class GameJobTests
 		Assert.NotEqual("Turbo", Status(play.Shows[5], "state"));
 	}
 }
+
+public class PlayTests
+{
+	const string ToMenu = "click Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.2\n";
+
+	[Fact]
+	public void PauseFreezesResumeContinuesAndQuitGoesToMenu()
+	{
+		var play = Run(ToGame + Tap + "wait 3\nclick Hud/ButtonPause\nwait 0.1\nshow\nwait 1\nshow\nclick PausePanel/ButtonBackToGame\nwait 1\nshow\nkey Escape\nwait 0.1\nshow\nclick PausePanel/ButtonQuit\nwait 0.2\nshow\n");
+		Assert.Contains("sprite PausePanel/OrientationSelectedHor", play.Shows[0]);
+		Assert.Equal(Meters(play.Shows[0]), Meters(play.Shows[1]));
+		Assert.DoesNotContain("PausePanel", play.Shows[2]);
+		Assert.True(Meters(play.Shows[2]) > Meters(play.Shows[1]) + 4);
+		Assert.Contains("sprite PausePanel/OrientationSelectedHor", play.Shows[3]);
+		Assert.Equal("Menu", Status(play.Shows[4], "scene"));
+		Assert.Contains("label Gui/Results/item_0/Score: 0m", play.Shows[4]);
+	}
+
+	[Fact]
+	public void TutorialShowsOnceAndControlHintBetween8And30Meters()
+	{
+		var play = Run(ToGame + Tap + "wait 0.5\nshow\nwait 1\nshow\nclick Tutorial/Camera/ButtonGo\nwait 2.2\nshow\nwait 3\nshow\n" + ToMenu + "click Gui/Results/ButtonPlayAgain\nwait 0.2\n" + Tap + "wait 1\nshow\n", "{\"FBautorized\":2,\"missionInit\":1}");
+		Assert.Contains("label Tutorial/Camera/Guide", play.Shows[0]);
+		Assert.Equal(Meters(play.Shows[0]), Meters(play.Shows[1]));
+		Assert.InRange(Meters(play.Shows[2]), 9, 29);
+		Assert.Contains("label ControlsHint/Vertical", play.Shows[2]);
+		Assert.DoesNotContain("Tutorial/Camera", play.Shows[2]);
+		Assert.True(Meters(play.Shows[3]) > 30);
+		Assert.DoesNotContain("ControlsHint", play.Shows[3]);
+		Assert.Equal("Game", Status(play.Shows[4], "scene"));
+		Assert.True(Meters(play.Shows[4]) > 0);
+		Assert.DoesNotContain("Tutorial/Camera", play.Shows[4]);
+	}
+
+	[Fact]
+	public void MusicAndSoundsFollowVolumesAndPause()
+	{
+		var play = Run(ToGame + Tap + "wait 4\nshow\nclick Hud/ButtonPause\nwait 0.1\nshow\nslide PausePanel/MusicSlider 0.2\nslide PausePanel/SfxSlider 0.1\nwait 0.1\nshow\nclick PausePanel/ButtonBackToGame\nwait 0.1\nshow\n",
+			"{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"MusicVolume\":0.5,\"SFXVolume\":0.8}");
+		Assert.Contains("audio Music/IngameMusic: volume 0.50", play.Shows[0]);
+		Assert.Contains("audio ForestSFX: volume 0.80", play.Shows[0]);
+		Assert.Contains("audio Music/MenuMusic: volume 0.50", play.Shows[1]);
+		Assert.DoesNotContain("IngameMusic", play.Shows[1]);
+		Assert.DoesNotContain("ForestSFX", play.Shows[1]);
+		Assert.Contains("audio Music/MenuMusic: volume 0.20", play.Shows[2]);
+		Assert.Contains("audio Music/IngameMusic: volume 0.20", play.Shows[3]);
+		Assert.Contains("audio ForestSFX: volume 0.10", play.Shows[3]);
+		Assert.Equal(0.2, play.Prefs.GetProperty("MusicVolume").GetDouble(), 3);
+	}
+
+	[Fact]
+	public void FpsLabelShowsFramesPerSecond()
+	{
+		var play = Run(ToGame + "wait 2\nshow\n");
+		Assert.Contains("GUI Label 30\n", play.Shows[0]);
+	}
+
+	[Fact]
+	public void ExitModalQuitsFromMenu()
+	{
+		var play = Run(ToGame + Tap + "wait 3\n" + ToMenu + "wait 0.5\nkey Escape\nwait 0.1\nshow\nclick Gui/ExitModal/Camera/ButtonYes\nwait 1\nshow\n");
+		Assert.Contains("label Gui/ExitModal/Camera/Question: Quit the game?", play.Shows[0]);
+		Assert.Contains("\nQuit\n", play.Output);
+		Assert.Single(play.Shows);
+	}
+
+	[Fact]
+	public void TouchListScrollsWithTheFingerAndCoastsAfterRelease()
+	{
+		var play = Run("touch Moved 0 0 0 40\nwait 0.034\nshow\ntouch Ended 0 0 0 12\nwait 0.034\nshow\nwait 0.2\nshow\nwait 2\nshow\nwait 1\nshow\n");
+		Assert.Contains("GUI Button Btn 1 y=-40", play.Shows[0]);
+		Assert.Contains("GUI Button Btn 2 y=56", play.Shows[0]);
+		int Y(string show) => int.Parse(show.Split("\n").First(l => l.StartsWith("GUI Button Btn 1 ")).Split("y=")[1]);
+		Assert.True(Y(play.Shows[2]) < Y(play.Shows[1]) - 20);
+		Assert.True(Y(play.Shows[3]) < Y(play.Shows[2]));
+		Assert.Equal(Y(play.Shows[3]), Y(play.Shows[4]));
+	}
+}
