@@ -79,6 +79,7 @@ public static partial class Scenes
 		results.exitModal = exitModal;
 		results.cavemanModal = cavemanModal;
 		Buttons(resultsGo, resultsGo, "ButtonShop", "ButtonSettings", "ButtonPlayAgain", "ButtonExit", "ButtonSkyMall");
+		Buttons(resultsGo, gui, "ButtonConnect", "ButtonTallenorGames");
 
 		var scoreboard = scoreboardGo.AddComponent<ScoreboardList>();
 		scoreboard.uIGridAllTime = Obj("GridAllTime", scoreboardGo).transform;

@@ -22,7 +22,7 @@ public class Play
 	public List<string> Shows;
 	public JsonElement Prefs;
 
-	public static Play Run(string commands, string prefs = Returning, string server = "http://127.0.0.1:9")
+	public static Play Run(string commands, string prefs = Returning, string server = "http://127.0.0.1:9", string location = null)
 	{
 		string file = Path.GetTempFileName();
 		File.WriteAllText(file, prefs);
@@ -34,6 +34,7 @@ public class Play
 		};
 		start.Environment["PLAYER_PREFS"] = file;
 		start.Environment["GAME_SERVER"] = server;
+		start.Environment["LOCATION"] = location;
 		using var host = Process.Start(start);
 		host.ErrorDataReceived += (s, e) => { };
 		host.BeginErrorReadLine();
@@ -72,5 +73,31 @@ public class Play
 	public static string Every(float seconds, int n)
 	{
 		return string.Concat(Enumerable.Repeat("wait " + seconds + "\nshow\n", n));
+	}
+}
+
+/// <summary>
+/// The game server stand-in on a free port of this machine, for one test.
+/// </summary>
+public sealed class Server : IDisposable
+{
+	public readonly string Url;
+	readonly Process process;
+
+	public Server()
+	{
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Url = "http://127.0.0.1:" + port;
+		process = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port) { RedirectStandardOutput = true });
+		process.StandardOutput.ReadLine();
+	}
+
+	public void Dispose()
+	{
+		process.Kill();
+		process.Dispose();
 	}
 }

@@ -23,7 +23,7 @@ public class Facebook
 	public void fqlQuery(string query, Action<string, object> completionHandler)
 	{
 		if (!FacebookAndroid.isSessionValid()) { completionHandler("not signed in", null); return; }
-		var friends = social.GetProperty("users").EnumerateArray().Where(u => u.GetProperty("uid").GetString() != social.GetProperty("me").GetString()).ToArray();
+		var friends = social.GetProperty("users").EnumerateArray().Where(u => u.GetProperty("friend").GetBoolean()).ToArray();
 		Func<bool, object> set = installed => friends.Where(u => u.GetProperty("installed").GetBoolean() == installed)
 			.Select(u => new { uid = long.Parse(u.GetProperty("uid").GetString()), name = u.GetProperty("name").GetString() }).ToArray();
 		completionHandler(null, JsonSerializer.Serialize(new object[] { new { name = "app_friends", fql_result_set = set(true) }, new { name = "other_friends", fql_result_set = set(false) } }));
