@@ -163,6 +163,8 @@ public static partial class Scenes
 		var settings = settingsGo.AddComponent<Settings>();
 		settings.btnFbOn = Button("ButtonFbOn", settingsGo, settingsGo);
 		settings.btnFbOff = Button("ButtonFbOff", settingsGo, settingsGo);
+		Label("Label", settings.btnFbOn, "Social: on");
+		Label("Label", settings.btnFbOff, "Social: off");
 		Controls(settingsGo, out settings.OrientationSelectedVer, out settings.OrientationSelectedHor, out settings.musicSlider, out settings.sfxSlider);
 		settings.main = resultsGo;
 		settings.tutorial = TutorialPanel();

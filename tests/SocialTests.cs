@@ -95,4 +95,72 @@ public class SocialTests
 		Assert.Contains("Facebook post: My score is 900m", play.Output);
 		Assert.Contains("label Gui/CavemanModal/Camera/AnchorUp/Window/Panel/Message: Your result is shared", play.Shows[4]);
 	}
+
+	[Fact]
+	public void MyStatsAndAFriendsStatsWithArrows()
+	{
+		using var server = new Server();
+		var play = Run(ToMenu + "click Gui/Results/Grid/item_0\nwait 0.1\nshow\nclick Gui/MyStats/ButtonClose\nwait 0.1\nclick Gui/Results/Grid/item_103\nwait 0.1\nshow\nclick Gui/FriendStats/ButtonClose\nwait 0.1\nshow\n",
+			"{\"FBautorized\":1,\"tutorial\":1,\"missionInit\":1,\"rank\":3,\"totalDistance\":9000,\"totalFlight\":100,\"longestFlight\":300}", server.Url);
+		Assert.Contains("label Gui/MyStats/LabelRank: 3", play.Shows[0]);
+		Assert.Contains("label Gui/MyStats/LabelBestScore: 900m", play.Shows[0]);
+		Assert.Contains("label Gui/MyStats/LabelTotalExperience: 9.000m", play.Shows[0]);
+		Assert.Contains("label Gui/MyStats/LabelLongestFlight: 300m", play.Shows[0]);
+		Assert.Contains("texture Gui/MyStats/MyIcon: " + server.Url + "/100/picture", play.Shows[0]);
+		Assert.Contains("label Gui/FriendStats/FriendUsername: Li Wei", play.Shows[1]);
+		Assert.Contains("label Gui/FriendStats/LabelRankFriend: 4", play.Shows[1]);
+		Assert.Contains("label Gui/FriendStats/LabelBestScoreFriend: 1.200m", play.Shows[1]);
+		Assert.Contains("label Gui/FriendStats/LabelTotalFlightFriend: 410m", play.Shows[1]);
+		Assert.Contains("sprite Gui/FriendStats/ArrowRank: ArrowDown", play.Shows[1]);
+		Assert.Contains("sprite Gui/FriendStats/ArrowBestScore: ArrowDown", play.Shows[1]);
+		Assert.Contains("sprite Gui/FriendStats/ArrowTotalExperience: ArrowUp", play.Shows[1]);
+		Assert.Contains("sprite Gui/FriendStats/ArrowLongestFlight: ArrowUp", play.Shows[1]);
+		Assert.Contains("sprite Gui/FriendStats/ArrowTotalFlight: ArrowDown", play.Shows[1]);
+		Assert.Contains("label Gui/Results/Grid/item_103/Name: Li W.", play.Shows[2]);
+		Assert.DoesNotContain("FriendStats", play.Shows[2]);
+	}
+
+	[Fact]
+	public void InviteShowsTenSearchesSelectsAndSends()
+	{
+		using var server = new Server();
+		var play = Run(ToMenu + "click Gui/Results/Grid/MoreItems\nclick Gui/Scoreboard/ButtonInvite\nwait 0.1\nshow\ntype Gui/Invite/Input NOVAK\nshow\ncheck Gui/Invite/Grid/item_111 on\ntype Gui/Invite/Input saric\nshow\nclick Gui/Invite/ButtonInvite\nshow\n", Signed, server.Url);
+		int Rows(string show) => show.Split("\n").Count(l => l.StartsWith("label Gui/Invite/Grid/"));
+		Assert.Equal(10, Rows(play.Shows[0]));
+		Assert.Equal(1, Rows(play.Shows[1]));
+		Assert.Contains("label Gui/Invite/Grid/item_111/Name: Luka Novak", play.Shows[1]);
+		Assert.Contains("label Gui/Invite/Grid/item_122/Name: Karlo Saric", play.Shows[2]);
+		Assert.Contains("sprite Gui/Invite/Grid/item_111/SlicedSprite (ListItem): ListItemWideSelected", play.Shows[2]);
+		Assert.Equal(2, Rows(play.Shows[2]));
+		Assert.Contains("Facebook dialog: apprequests message=Do you want to join my adventure?", play.Output);
+		Assert.EndsWith(" to=111", play.Output.Split("\n").First(l => l.StartsWith("Facebook dialog")));
+		Assert.Contains("label Gui/Scoreboard/ButtonWeek/Label1", play.Shows[3]);
+	}
+
+	[Fact]
+	public void SettingsTurnSocialOffAndOnAndChangeControlsAndVolumes()
+	{
+		using var server = new Server();
+		var play = Run(ToMenu + "click Gui/Results/ButtonSettings\nwait 0.1\nshow\nclick Gui/Settings/ButtonFbOff\nclick Gui/Settings/ButtonOrientationVer\nslide Gui/Settings/MusicSlider 0.7\nslide Gui/Settings/SfxSlider 0.4\nwait 0.1\nshow\n"
+			+ "click Gui/Settings/ButtonFbOn\nclick Gui/Settings/ButtonBack\nwait 0.1\nshow\n", Returning, server.Url);
+		Assert.Contains("label Gui/Settings/ButtonFbOff/Label: Social: off", play.Shows[0]);
+		Assert.Contains("sprite Gui/Settings/OrientationSelectedHor", play.Shows[0]);
+		Assert.Contains("label Gui/Settings/ButtonFbOn/Label: Social: on", play.Shows[1]);
+		Assert.Contains("sprite Gui/Settings/OrientationSelectedVer", play.Shows[1]);
+		Assert.DoesNotContain("OrientationSelectedHor", play.Shows[1]);
+		Assert.Contains("audio Music/MenuMusic: volume 0.70", play.Shows[1]);
+		Assert.Contains("label Gui/Results/item_0/Score", play.Shows[2]);
+		Assert.Equal(2, play.Prefs.GetProperty("FBautorized").GetInt32());
+		Assert.True(play.Prefs.TryGetProperty("friendsList", out _));
+		Assert.Equal(1, play.Prefs.GetProperty("ControlsOrientation").GetInt32());
+		Assert.Equal(0.4, play.Prefs.GetProperty("SFXVolume").GetDouble(), 3);
+	}
+
+	[Fact]
+	public void WithoutTheServerResultsShowTheNoNetworkRow()
+	{
+		var play = Run(ToMenu + "show\n", Signed);
+		Assert.Contains("label Gui/Results/item_0/Message: No network connection", play.Shows[0]);
+		Assert.DoesNotContain("Gui/Results/Grid", play.Shows[0]);
+	}
 }
