@@ -75,9 +75,6 @@ public static class Program
 			case "push":
 				Prime31.GoogleCloudMessaging.Push(string.Join(" ", w.Skip(1)));
 				break;
-			case "debug":
-				Console.WriteLine("hole " + GameObject.Find("World/GroundHole").transform.position + " g1 " + GameObject.Find("World/Ground1").transform.position+ " g2 " + GameObject.Find("World/Ground2").transform.position + " killedBy " + Missions.killedBy + " geyser " + Missions.geyserJump);
-				break;
 			case "show":
 				Show();
 				break;

@@ -16,6 +16,7 @@ public class SocialTests
 			"{\"tutorial\":1,\"missionInit\":1}", server.Url, "45.5,15.25");
 		string appId = play.Prefs.GetProperty("AppId").GetString();
 		Assert.Contains("texture Gui/Ad/Camera/AdTexture: " + server.Url + "/rc_app/ad_image.php?id=" + appId + "&lat=45.5&lon=15.25", play.Shows[0]);
+		Assert.Contains("texture TestWwwTexture/Texture: " + server.Url + "/FACEBOOK_USER_ID/picture?width=128&height=128", play.Shows[0]);
 		Assert.Contains("label Gui/FacebookLogin/Question", play.Shows[1]);
 		Assert.DoesNotContain("Gui/Ad/Camera", play.Shows[1]);
 		Assert.Equal("Game", Status(play.Shows[2], "scene"));

@@ -184,8 +184,15 @@ namespace UnityEngine
 			object[] pass = new object[ps.Length];
 			if (ps.Length == 1 && args.Length == 1)
 				pass[0] = args[0] == null || ps[0].ParameterType.IsInstanceOfType(args[0]) ? args[0] : Convert.ChangeType(args[0], ps[0].ParameterType);
-			object r = mi.Invoke(c, pass);
-			if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
+			try
+			{
+				object r = mi.Invoke(c, pass);
+				if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(c.GetType().Name + "." + method + ": " + e.InnerException);
+			}
 			return true;
 		}
 
@@ -198,7 +205,15 @@ namespace UnityEngine
 
 		static bool Resume(Coroutine co)
 		{
-			if (!co.routine.MoveNext()) return false;
+			try
+			{
+				if (!co.routine.MoveNext()) return false;
+			}
+			catch (Exception e)
+			{
+				Debug.LogError(co.owner.GetType().Name + " coroutine: " + e);
+				return false;
+			}
 			co.wait = co.routine.Current is WaitForSeconds w ? (object)(Time.time + w.seconds) : co.routine.Current;
 			return true;
 		}
