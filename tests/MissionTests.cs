@@ -56,6 +56,7 @@ public class MissionTests
 		var thirteen = Run(ToGame + Tap + Ok + ToEnd, Prefs(",\"rank\":13"));
 		Assert.Contains("label Missions/Camera/Rank/LabelRankNew: 14", thirteen.Shows[1]);
 		Assert.Equal(14, thirteen.Prefs.GetProperty("rank").GetInt32());
+		Assert.Equal(0, thirteen.Prefs.GetProperty("completeMissions").GetInt32());
 
 		var twelve = Run(ToGame + Tap + Ok + ToEnd, Prefs(",\"rank\":12"));
 		Assert.DoesNotContain("Rank/", twelve.Shows[1]);

@@ -102,8 +102,9 @@ public class SocialTests
 	{
 		using var server = new Server();
 		var play = Run(ToMenu + "click Gui/Results/Grid/item_0\nwait 0.1\nshow\nclick Gui/MyStats/ButtonClose\nwait 0.1\nclick Gui/Results/Grid/item_103\nwait 0.1\nshow\nclick Gui/FriendStats/ButtonClose\nwait 0.1\nshow\n",
-			"{\"FBautorized\":1,\"tutorial\":1,\"missionInit\":1,\"rank\":3,\"totalDistance\":9000,\"totalFlight\":100,\"longestFlight\":300}", server.Url);
+			"{\"FBautorized\":1,\"tutorial\":1,\"missionInit\":1,\"rank\":3,\"totalDistance\":9000,\"longestFlight\":300}", server.Url);
 		Assert.Contains("label Gui/MyStats/LabelRank: 3", play.Shows[0]);
+		Assert.Contains("label Gui/MyStats/LabelTotalFlight: 0m", play.Shows[0]);
 		Assert.Contains("label Gui/MyStats/LabelBestScore: 900m", play.Shows[0]);
 		Assert.Contains("label Gui/MyStats/LabelTotalExperience: 9.000m", play.Shows[0]);
 		Assert.Contains("label Gui/MyStats/LabelLongestFlight: 300m", play.Shows[0]);

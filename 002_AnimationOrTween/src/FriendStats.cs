@@ -34,16 +34,16 @@ public class FriendStats : MonoBehaviour {
 		rank.text = PlayerPrefs.GetInt("rank").ToString();
 		
 		UILabel bestScore = GameObject.Find("LabelBestScore").GetComponent<UILabel>();
-		bestScore.text = PlayerPrefs.GetInt("bestDistance").ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+		bestScore.text = PlayerPrefs.GetInt("bestDistance").ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 		
 		UILabel te = GameObject.Find("LabelTotalExperience").GetComponent<UILabel>();
-		te.text = PlayerPrefs.GetInt("totalDistance").ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+		te.text = PlayerPrefs.GetInt("totalDistance").ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 		
 		UILabel tf = GameObject.Find("LabelTotalFlight").GetComponent<UILabel>();
-		tf.text = PlayerPrefs.GetInt("totalFlight").ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+		tf.text = PlayerPrefs.GetInt("totalFlight").ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 		
 		UILabel lf = GameObject.Find("LabelLongestFlight").GetComponent<UILabel>();
-		lf.text = PlayerPrefs.GetInt("longestFlight").ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+		lf.text = PlayerPrefs.GetInt("longestFlight").ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 		
 		
 		UILabel username = GameObject.Find("FriendUsername").GetComponent<UILabel>();
@@ -95,16 +95,16 @@ public class FriendStats : MonoBehaviour {
 				rank.text = rankFr.ToString();
 				
 				UILabel bestScore = GameObject.Find("LabelBestScoreFriend").GetComponent<UILabel>();
-				bestScore.text = bestDistance.ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+				bestScore.text = bestDistance.ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 				
 				UILabel te = GameObject.Find("LabelTotalExperienceFriend").GetComponent<UILabel>();
-				te.text = totalDistance.ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+				te.text = totalDistance.ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 				
 				UILabel tf = GameObject.Find("LabelTotalFlightFriend").GetComponent<UILabel>();
-				tf.text = totalFlight.ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+				tf.text = totalFlight.ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 				
 				UILabel lf = GameObject.Find("LabelLongestFlightFriend").GetComponent<UILabel>();
-				lf.text = longestFlight.ToString("0,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
+				lf.text = longestFlight.ToString("#,0", System.Globalization.CultureInfo.CreateSpecificCulture("el-GR"))+"m";
 				
 				if(rankFr > PlayerPrefs.GetInt("rank")) {
 					arrowRank.GetComponent<UISlicedSprite>().spriteName = "ArrowDown";

@@ -77,9 +77,9 @@ public class MissionsGUI : MonoBehaviour
 		PlayerPrefs.SetInt ("rank", PlayerPrefs.GetInt("rank")+1);
 		labelRankNew.text=string.Empty+PlayerPrefs.GetInt ("rank");
 
-		// Always subtracts 5, even when the rank-13 rule let it through with 3 or 4, so the count
-		// can fall below zero.
-		PlayerPrefs.SetInt ("completeMissions", PlayerPrefs.GetInt("completeMissions")-5);
+		// Takes the 5 missions a rank costs, or the 3 the rank-13 rule let through, so the count
+		// never falls below zero.
+		PlayerPrefs.SetInt ("completeMissions", PlayerPrefs.GetInt("completeMissions")-(PlayerPrefs.GetInt("completeMissions")>=5 ? 5 : 3));
 
 		NGUITools.SetActive (content, false);
 		NGUITools.SetActive (rank, true);

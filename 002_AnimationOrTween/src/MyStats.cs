@@ -18,16 +18,16 @@ public class MyStats : MonoBehaviour
 				UILabel labelRank = GameObject.Find ("LabelRank").GetComponent<UILabel> ();
 				labelRank.text = PlayerPrefs.GetInt ("rank").ToString ();
 				UILabel labelBestScore = GameObject.Find ("LabelBestScore").GetComponent<UILabel> ();
-				// "0,0" with the el-GR culture groups thousands with a dot, so 12345 shows as
-				// "12.345m"; a stored 0 still prints "0m" because both format digits are zero
-				// placeholders.
-				labelBestScore.text = PlayerPrefs.GetInt ("bestDistance").ToString ("0,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
+				// "#,0" with the el-GR culture groups thousands with a dot, so 12345 shows as
+				// "12.345m"; a stored 0 prints "0m" because only the last digit is a zero
+				// placeholder.
+				labelBestScore.text = PlayerPrefs.GetInt ("bestDistance").ToString ("#,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
 				UILabel LabelTotalExperience = GameObject.Find ("LabelTotalExperience").GetComponent<UILabel> ();
-				LabelTotalExperience.text = PlayerPrefs.GetInt ("totalDistance").ToString ("0,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
+				LabelTotalExperience.text = PlayerPrefs.GetInt ("totalDistance").ToString ("#,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
 				UILabel LabelTotalFlight = GameObject.Find ("LabelTotalFlight").GetComponent<UILabel> ();
-				LabelTotalFlight.text = PlayerPrefs.GetInt ("totalFlight").ToString ("0,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
+				LabelTotalFlight.text = PlayerPrefs.GetInt ("totalFlight").ToString ("#,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
 				UILabel LabelLongestFlight = GameObject.Find ("LabelLongestFlight").GetComponent<UILabel> ();
-				LabelLongestFlight.text = PlayerPrefs.GetInt ("longestFlight").ToString ("0,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
+				LabelLongestFlight.text = PlayerPrefs.GetInt ("longestFlight").ToString ("#,0", CultureInfo.CreateSpecificCulture ("el-GR")) + "m";
 		}
 
 		void Click (string btn)
