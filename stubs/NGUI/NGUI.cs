@@ -18,8 +18,8 @@ public class UIInput : MonoBehaviour { public string text = ""; }
 
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-	public Side side = Side.Center;
+	public enum Side { BottomLeft, BottomRight }
+	public Side side;
 	public Vector2 relativeOffset;
 }
 

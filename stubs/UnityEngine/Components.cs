@@ -44,7 +44,6 @@ namespace UnityEngine
 		public void CrossFade(string name) { Play(name); }
 		public void Stop() { playing = null; }
 		public bool IsPlaying(string name) { return playing == name; }
-		public bool isPlaying { get { return playing != null; } }
 
 		internal void Advance(float dt)
 		{

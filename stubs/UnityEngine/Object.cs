@@ -141,9 +141,7 @@ namespace UnityEngine
 		internal virtual void Cloned() { }
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool awoken, started;
 
@@ -181,8 +179,6 @@ namespace UnityEngine
 				position = world;
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
 
 		public Transform Find(string path)
 		{

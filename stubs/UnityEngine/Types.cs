@@ -43,9 +43,9 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleAndCrop }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
