@@ -68,12 +68,17 @@ namespace UnityEngine
 		static void Wake(GameObject root)
 		{
 			foreach (var g in Tree(root).Where(g => g.activeInHierarchy).ToArray())
-				foreach (var m in Behaviours(g))
-				{
-					if (!g.activeInHierarchy) break;
-					if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
-					if (m.enabled && g.activeInHierarchy) Call(m, "OnEnable");
-				}
+				Enable(g);
+		}
+
+		static void Enable(GameObject g)
+		{
+			foreach (var m in Behaviours(g))
+			{
+				if (!g.activeInHierarchy) break;
+				if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
+				if (m.enabled && g.activeInHierarchy) Call(m, "OnEnable");
+			}
 		}
 
 		internal static void SetActive(GameObject g, bool value, bool recursive)
@@ -82,15 +87,8 @@ namespace UnityEngine
 			var was = tree.Where(t => t.activeInHierarchy).ToList();
 			foreach (var t in recursive ? tree : new[] { g }) t.active = value;
 			if (value)
-			{
-				foreach (var t in tree.Where(t => t.activeInHierarchy && !was.Contains(t)))
-					foreach (var m in Behaviours(t))
-					{
-						if (!t.activeInHierarchy) break;
-						if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
-						if (m.enabled && t.activeInHierarchy) Call(m, "OnEnable");
-					}
-			}
+				foreach (var t in tree.Where(t => t.activeInHierarchy && !was.Contains(t)).ToArray())
+					Enable(t);
 			else
 				Disable(was.Where(t => !t.activeInHierarchy));
 		}
