@@ -12,7 +12,6 @@ public static partial class Scenes
 	/// </summary>
 	public static void Game()
 	{
-		DroppedGem = null;
 		main = Obj("Static");
 		var mainScript = main.AddComponent<MainScript>();
 		mainScript.playerSFX = WithAudio<PlayerSFX>(Obj("PlayerSFX", main));

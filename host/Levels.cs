@@ -8,6 +8,7 @@ public static partial class Scenes
 	/// </summary>
 	static void Levels(WorldEngine engine)
 	{
+		DroppedGem = Engine.Prefab(Gem<DiamondEnemy>("DiamondEnemy", null));
 		var gems = Gems("Gems", 0.5f);
 		var highGems = Gems("HighGems", 2.9f);
 		var bats = Bats();
@@ -146,7 +147,7 @@ public static partial class Scenes
 		var enemy = g.AddComponent<T>();
 		Wire(enemy, "puf", Particles("Puf", g));
 		Wire(enemy, "pufSFX", pufSound);
-		Wire(enemy, "diamond", DroppedGem ?? (DroppedGem = Engine.Prefab(Gem<DiamondEnemy>("DiamondEnemy", null))));
+		Wire(enemy, "diamond", DroppedGem);
 		Wire(enemy, "attack", Zone<Attack>("Attack", g, -3, 2));
 		Wire(enemy, "standUp", Zone<StandUp>("StandUp", g, -6, 2));
 		var standUpAttack = Zone<TriggerEnter>("StandUpAttack", g, -1.5f, 1);
@@ -177,7 +178,7 @@ public static partial class Scenes
 		g.AddComponent<EnemyCounter>().enemy = Enemies.Bat;
 		var bat = g.AddComponent<Bat>();
 		bat.puf = Particles("Puf", holder);
-		bat.diamond = DroppedGem ?? (DroppedGem = Engine.Prefab(Gem<DiamondEnemy>("DiamondEnemy", null)));
+		bat.diamond = DroppedGem;
 		return Engine.Prefab(holder);
 	}
 

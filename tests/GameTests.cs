@@ -113,7 +113,7 @@ public class GameJobTests
 
 public class PlayTests
 {
-	const string ToMenu = "click Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.2\n";
+	const string Quit = "click Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.2\n";
 
 	[Fact]
 	public void PauseFreezesResumeContinuesAndQuitGoesToMenu()
@@ -131,7 +131,7 @@ public class PlayTests
 	[Fact]
 	public void TutorialShowsOnceAndControlHintBetween8And30Meters()
 	{
-		var play = Run(ToGame + Tap + "wait 0.5\nshow\nwait 1\nshow\nclick Tutorial/Camera/ButtonGo\nwait 2.2\nshow\nwait 3\nshow\n" + ToMenu + "click Gui/Results/ButtonPlayAgain\nwait 0.2\n" + Tap + "wait 1\nshow\n", "{\"FBautorized\":2,\"missionInit\":1}");
+		var play = Run(ToGame + Tap + "wait 0.5\nshow\nwait 1\nshow\nclick Tutorial/Camera/ButtonGo\nwait 2.2\nshow\nwait 3\nshow\n" + Quit + "click Gui/Results/ButtonPlayAgain\nwait 0.2\n" + Tap + "wait 1\nshow\n", "{\"FBautorized\":2,\"missionInit\":1}");
 		Assert.Contains("label Tutorial/Camera/Guide", play.Shows[0]);
 		Assert.Equal(Meters(play.Shows[0]), Meters(play.Shows[1]));
 		Assert.InRange(Meters(play.Shows[2]), 9, 29);
@@ -170,7 +170,7 @@ public class PlayTests
 	[Fact]
 	public void ExitModalQuitsFromMenu()
 	{
-		var play = Run(ToGame + Tap + "wait 3\n" + ToMenu + "wait 0.5\nkey Escape\nwait 0.1\nshow\nclick Gui/ExitModal/Camera/ButtonYes\nwait 1\nshow\n");
+		var play = Run(ToGame + Tap + "wait 3\n" + Quit + "wait 0.5\nkey Escape\nwait 0.1\nshow\nclick Gui/ExitModal/Camera/ButtonYes\nwait 1\nshow\n");
 		Assert.Contains("label Gui/ExitModal/Camera/Question: Quit the game?", play.Shows[0]);
 		Assert.Contains("\nQuit\n", play.Output);
 		Assert.Single(play.Shows);

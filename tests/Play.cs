@@ -17,6 +17,7 @@ public class Play
 	public const string Returning = "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1}";
 	public const string ToGame = "wait 1\nclick Gui/Ad/Camera/ButtonClose\nwait 0.1\n";
 	public const string Tap = "touch Began 0 0 0 0\n";
+	public const string ToMenu = ToGame + Tap + "wait 2\nclick Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.5\n";
 
 	public string Output;
 	public List<string> Shows;

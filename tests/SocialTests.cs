@@ -6,7 +6,6 @@ using static Play;
 public class SocialTests
 {
 	const string Signed = "{\"FBautorized\":1,\"tutorial\":1,\"missionInit\":1}";
-	const string ToMenu = ToGame + Tap + "wait 2\nclick Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.5\n";
 
 	[Fact]
 	public void FirstStartShowsTheAdThenTheSocialPromptAndNoThanksPlays()

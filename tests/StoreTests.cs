@@ -3,7 +3,6 @@ using static Play;
 
 public class StoreTests
 {
-	const string ToMenu = ToGame + Tap + "wait 2\nclick Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.5\n";
 	const string ToEnd = ToGame + Tap + "wait 91\n";
 
 	static string Gems(int gems)
