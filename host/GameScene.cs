@@ -134,7 +134,11 @@ public static partial class Scenes
 		end.labelGems = Label("LabelGems", end.buyDialog);
 		Buttons(end.buyDialog, endGo, "ButtonBuy", "ButtonExit");
 		end.notEnoughGems = Obj("NotEnoughGems", endGo, false);
-		Label("Message", end.notEnoughGems, "Not enough gems");
+		var modalGo = Obj("Modal");
+		var modal = modalGo.AddComponent<Modal>();
+		modal.modalCamera = ModalWindow(modalGo, out modal.okButton);
+		// The run is over and time stays frozen when the buy-gems panel closes.
+		GemPanels(Obj("BuyGems", endGo, false), end.notEnoughGems, end.buyDialog, modal).changeTimeScale = false;
 		end.countdownObject = Obj("Countdown", endGo);
 		end.labelCountdown = Label("LabelCountdown", end.countdownObject);
 		end.hud = hudGo;

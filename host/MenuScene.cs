@@ -150,15 +150,7 @@ public static partial class Scenes
 		shop.turboShopItem = Item(shopGo, "Turbo", 3);
 		Buttons(shopGo, shopGo, "ButtonBack", "ButtonBuyMore");
 
-		var buyGems = buyGemsGo.AddComponent<BuyGems>();
-		buyGems.shop = shopGo;
-		buyGems.modal = modal;
-		Buttons(buyGemsGo, buyGemsGo, "ButtonBack", "ButtonBuy1000", "ButtonBuy2500", "ButtonBuy5000", "ButtonBuy10000", "ButtonBuy20000");
-		var notEnough = notEnoughGo.AddComponent<NotEnoughGems>();
-		notEnough.shop = shopGo;
-		notEnough.buyGems = buyGemsGo;
-		Label("Message", notEnoughGo, "Not enough gems");
-		Buttons(notEnoughGo, notEnoughGo, "ButtonBack", "ButtonBuyGems");
+		GemPanels(buyGemsGo, notEnoughGo, shopGo, modal);
 
 		var settings = settingsGo.AddComponent<Settings>();
 		settings.btnFbOn = Button("ButtonFbOn", settingsGo, settingsGo);
@@ -184,6 +176,23 @@ public static partial class Scenes
 		var test = Obj("TestWwwTexture");
 		test.AddComponent<TestWwwTexture>();
 		Picture("Texture", test);
+	}
+
+	/// <summary>
+	/// The buy-gems panel with its five packs and the not-enough-gems panel; both go back to shop.
+	/// </summary>
+	static BuyGems GemPanels(GameObject buyGemsGo, GameObject notEnoughGo, GameObject shop, Modal modal)
+	{
+		var buyGems = buyGemsGo.AddComponent<BuyGems>();
+		buyGems.shop = shop;
+		buyGems.modal = modal;
+		Buttons(buyGemsGo, buyGemsGo, "ButtonBack", "ButtonBuy1000", "ButtonBuy2500", "ButtonBuy5000", "ButtonBuy10000", "ButtonBuy20000");
+		var notEnough = notEnoughGo.AddComponent<NotEnoughGems>();
+		notEnough.shop = shop;
+		notEnough.buyGems = buyGemsGo;
+		Label("Message", notEnoughGo, "Not enough gems");
+		Buttons(notEnoughGo, notEnoughGo, "ButtonBack", "ButtonBuyGems");
+		return buyGems;
 	}
 
 	/// <summary>

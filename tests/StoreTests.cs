@@ -59,9 +59,17 @@ public class StoreTests
 		Assert.Equal("RunFast", Status(bought.Shows[3], "state"));
 		Assert.True(Meters(bought.Shows[3]) > Meters(bought.Shows[2]) + 5);
 
-		var poor = Run(ToEnd + "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\n", Gems(100));
+		var poor = Run(ToEnd + "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\n"
+			+ "click EndOfGame/NotEnoughGems/ButtonBuyGems\nclick EndOfGame/BuyGems/ButtonBuy1000\nwait 0.1\nshow\nclick EndOfGame/BuyGems/ButtonBack\nwait 0.1\nshow\n"
+			+ "click EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nkey Escape\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonExit\nwait 1.1\nshow\n", Gems(100));
 		Assert.Contains("label EndOfGame/NotEnoughGems/Message: Not enough gems", poor.Shows[0]);
 		Assert.Equal("100", Status(poor.Shows[0], "balance"));
+		Assert.Contains("Message: Please enable in-app purchasing to buy gems.", poor.Shows[1]);
+		Assert.Contains("label EndOfGame/BuyDialog/LabelGems", poor.Shows[2]);
+		Assert.DoesNotContain("Please enable", poor.Shows[2]);
+		string gems = Status(poor.Shows[3], "gems");
+		Assert.Contains("label EndOfGame/Last/LabelEndMeters: " + Status(poor.Shows[3], "meters") + " m", poor.Shows[3]);
+		Assert.Equal((100 + int.Parse(gems)).ToString(), Status(poor.Shows[3], "balance"));
 	}
 
 	[Fact]
