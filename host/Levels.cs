@@ -137,15 +137,20 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A killing enemy with its attack zones, jump-over zone, counter and the gem it drops.
+	/// A killing enemy with its attack zones, jump-over zone, counter and the gem it drops, under a
+	/// holder placed at the spawn point, as the bears and the sabretooth set their x relative to it.
 	/// </summary>
 	static GameObject Enemy<T>(string name, Enemies kind) where T : MonoBehaviour, new()
 	{
-		var g = Original(name, "Obstacle03", 1.2f, 1.5f);
+		var holder = Obj(name);
+		holder.AddComponent<DestroyOldObject>();
+		var g = Obj(name, holder);
+		g.tag = "Obstacle03";
+		Box<BoxCollider>(g, true, 0, 0.75f, 1.2f, 1.5f);
 		g.AddComponent<Animation>();
 		g.AddComponent<EnemyCounter>().enemy = kind;
 		var enemy = g.AddComponent<T>();
-		Wire(enemy, "puf", Particles("Puf", g));
+		Wire(enemy, "puf", Particles("Puf", holder));
 		Wire(enemy, "pufSFX", pufSound);
 		Wire(enemy, "diamond", DroppedGem);
 		Wire(enemy, "attack", Zone<Attack>("Attack", g, -3, 2));
@@ -156,7 +161,7 @@ public static partial class Scenes
 		Zone<JumpOver>("JumpOver", g, 0, 1.2f).transform.localPosition = new Vector3(0, 3, 0);
 		if (enemy is Sabretooth)
 			Zone<Die>("Die", g, 0, 1.2f).transform.localPosition = new Vector3(0, 1.6f, 0);
-		return Engine.Prefab(g);
+		return Engine.Prefab(holder);
 	}
 
 	static GameObject Zone<T>(string name, GameObject enemy, float x, float width) where T : MonoBehaviour, new()

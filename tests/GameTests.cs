@@ -86,6 +86,22 @@ public class GameJobTests
 	}
 
 	[Fact]
+	public void BearAppearsAheadKillsWhenReachedAndATomahawkKillsItForFourGems()
+	{
+		// Two bought lives carry the run past the holes at 526 and 568 m to the polar bear at 601 m.
+		string toBear = ToHole + Continue + "wait 13\n" + Continue + "wait 7.5\nshow\n";
+		var reached = Run(toBear + "wait 1.5\nshow\nwait 0.5\nshow\n", Gems(15000));
+		var killed = Run(toBear + "button Fire1\nwait 2\nshow\nwait 0.5\nshow\n", Gems(15000));
+		Assert.Equal(601, Meters(reached.Shows[0]));
+		Assert.Equal("RunFast", Status(reached.Shows[0], "state"));
+		Assert.Equal("RunFast", Status(reached.Shows[1], "state"));
+		Assert.Equal("Dying", Status(reached.Shows[2], "state"));
+		Assert.Equal("RunFast", Status(killed.Shows[2], "state"));
+		Assert.True(Meters(killed.Shows[2]) > Meters(reached.Shows[2]));
+		Assert.Equal(int.Parse(Status(killed.Shows[0], "gems")) + 4, int.Parse(Status(killed.Shows[1], "gems")));
+	}
+
+	[Fact]
 	public void GemsAreCollectedAndTheMagnetPullsHighOnes()
 	{
 		var play = Run(ToGame + Tap + "wait 10\nshow\nwait 3\nshow\nwait 4\nshow\n");

@@ -18,6 +18,11 @@ public class Play
 	public const string ToGame = "wait 1\nclick Gui/Ad/Camera/ButtonClose\nwait 0.1\n";
 	public const string Tap = "touch Began 0 0 0 0\n";
 	public const string ToMenu = ToGame + Tap + "wait 2\nclick Hud/ButtonPause\nclick PausePanel/ButtonQuit\nwait 0.5\n";
+	/// <summary>
+	/// From the start to the end panel after the run falls into the hole at 526 m.
+	/// </summary>
+	public const string ToHole = ToGame + Tap + "wait 91\n";
+	public const string Continue = "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\n";
 
 	public string Output;
 	public List<string> Shows;
@@ -52,6 +57,11 @@ public class Play
 		play.Prefs = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
 		File.Delete(file);
 		return play;
+	}
+
+	public static string Gems(int gems)
+	{
+		return "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"soomla.balance.gems\":" + gems + "}";
 	}
 
 	/// <summary>

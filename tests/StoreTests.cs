@@ -3,13 +3,6 @@ using static Play;
 
 public class StoreTests
 {
-	const string ToEnd = ToGame + Tap + "wait 91\n";
-
-	static string Gems(int gems)
-	{
-		return "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"soomla.balance.gems\":" + gems + "}";
-	}
-
 	[Fact]
 	public void UpgradeTakesThePriceRaisesTheLevelAndTheNextRunGetsMore()
 	{
@@ -51,7 +44,7 @@ public class StoreTests
 	[Fact]
 	public void ContinueBuysALifeWithGemsAndTheRunResumes()
 	{
-		var bought = Run(ToEnd + "click EndOfGame/First/ButtonContinue\nwait 0.1\nshow\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\nwait 3.5\nshow\nwait 2\nshow\n", Gems(6000));
+		var bought = Run(ToHole + "click EndOfGame/First/ButtonContinue\nwait 0.1\nshow\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\nwait 3.5\nshow\nwait 2\nshow\n", Gems(6000));
 		Assert.Contains("label EndOfGame/BuyDialog/LabelGems: 5.000 gems?", bought.Shows[0]);
 		Assert.Equal("1000", Status(bought.Shows[1], "balance"));
 		Assert.Contains("label EndOfGame/Countdown/LabelCountdown: 3", bought.Shows[1]);
@@ -59,7 +52,7 @@ public class StoreTests
 		Assert.Equal("RunFast", Status(bought.Shows[3], "state"));
 		Assert.True(Meters(bought.Shows[3]) > Meters(bought.Shows[2]) + 5);
 
-		var poor = Run(ToEnd + "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\n"
+		var poor = Run(ToHole + "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nshow\n"
 			+ "click EndOfGame/NotEnoughGems/ButtonBuyGems\nclick EndOfGame/BuyGems/ButtonBuy1000\nwait 0.1\nshow\nclick EndOfGame/BuyGems/ButtonBack\nwait 0.1\nshow\n"
 			+ "click EndOfGame/BuyDialog/ButtonBuy\nwait 0.1\nkey Escape\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonExit\nwait 1.1\nshow\n", Gems(100));
 		Assert.Contains("label EndOfGame/NotEnoughGems/Message: Not enough gems", poor.Shows[0]);
@@ -75,7 +68,7 @@ public class StoreTests
 	[Fact]
 	public void RunGemsAreAddedToTheBalanceOnTheLastScreen()
 	{
-		var play = Run(ToEnd + "click EndOfGame/First/ButtonExit\nwait 1.1\nshow\n", Gems(1000));
+		var play = Run(ToHole + "click EndOfGame/First/ButtonExit\nwait 1.1\nshow\n", Gems(1000));
 		string gems = Status(play.Shows[0], "gems");
 		Assert.Contains("label EndOfGame/Last/LabelEndGems: " + gems, play.Shows[0]);
 		Assert.Contains("label EndOfGame/Last/LabelEndTotalGems: " + (1000 + int.Parse(gems)), play.Shows[0]);
