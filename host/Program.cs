@@ -56,10 +56,10 @@ public static class Program
 				Input.AddTouch(new Touch { phase = Enum.Parse<TouchPhase>(w[1]), position = new Vector2(v[0], v[1]), deltaPosition = new Vector2(v[2], v[3]), deltaTime = Frame });
 				break;
 			case "click":
-				Find(w[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Touch(w[1], "OnClick", null);
 				break;
 			case "press":
-				Find(w[1]).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Touch(w[1], "OnPress", true);
 				break;
 			case "check":
 				Find(w[1]).SendMessage("OnActivate", w[2] == "on", SendMessageOptions.DontRequireReceiver);
@@ -87,6 +87,17 @@ public static class Program
 	static GameObject Find(string path)
 	{
 		return GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+	}
+
+	/// <summary>
+	/// A touch on an object; a button the scripts disabled takes none, as in NGUI.
+	/// </summary>
+	static void Touch(string path, string message, object value)
+	{
+		var target = Find(path);
+		var button = target.GetComponent<UIButton>();
+		if (button == null || button.isEnabled)
+			target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static string Path(Transform t)

@@ -134,9 +134,12 @@ public class PlayTests
 	[Fact]
 	public void PauseFreezesResumeContinuesAndQuitGoesToMenu()
 	{
-		var play = Run(ToGame + Tap + "wait 3\nclick Hud/ButtonPause\nwait 0.1\nshow\nwait 1\nshow\nclick PausePanel/ButtonBackToGame\nwait 1\nshow\nkey Escape\nwait 0.1\nshow\nclick PausePanel/ButtonQuit\nwait 0.2\nshow\n");
+		// With no missions left the pause panel's Missions button is disabled and takes no click.
+		var play = Run(ToGame + Tap + "wait 3\nclick Hud/ButtonPause\nwait 0.1\nshow\nclick PausePanel/ButtonMissions\nwait 1\nshow\nclick PausePanel/ButtonBackToGame\nwait 1\nshow\nkey Escape\nwait 0.1\nshow\nclick PausePanel/ButtonQuit\nwait 0.2\nshow\n");
 		Assert.Contains("sprite PausePanel/OrientationSelectedHor", play.Shows[0]);
 		Assert.Equal(Meters(play.Shows[0]), Meters(play.Shows[1]));
+		Assert.Contains("sprite PausePanel/OrientationSelectedHor", play.Shows[1]);
+		Assert.DoesNotContain("EndOfGame/Last", play.Shows[1]);
 		Assert.DoesNotContain("PausePanel", play.Shows[2]);
 		Assert.True(Meters(play.Shows[2]) > Meters(play.Shows[1]) + 4);
 		Assert.Contains("sprite PausePanel/OrientationSelectedHor", play.Shows[3]);

@@ -160,8 +160,10 @@ public class SocialTests
 	[Fact]
 	public void WithoutTheServerResultsShowTheNoNetworkRow()
 	{
-		var play = Run(ToMenu + "show\n", Signed);
+		var play = Run(ToMenu + "show\nclick Gui/Results/item_0\nwait 0.1\nshow\n", Signed);
 		Assert.Contains("label Gui/Results/item_0/Message: No network connection", play.Shows[0]);
 		Assert.DoesNotContain("Gui/Results/Grid", play.Shows[0]);
+		Assert.Contains("Gui/MyStats/", play.Shows[1]);
+		Assert.DoesNotContain("Gui/Results/", play.Shows[1]);
 	}
 }

@@ -90,18 +90,20 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name + "!");
 		}
 
+		/// <summary>
+		/// The first shown object whose names up the hierarchy match the path, so a hidden object
+		/// of the same name does not hide a shown one.
+		/// </summary>
 		public static GameObject Find(string path)
 		{
 			string[] parts = path.TrimStart('/').Split('/');
-			foreach (var g in Engine.objects.ToArray())
-			{
-				if (g.name != parts[0] || (path.StartsWith("/") && g.transform.parent != null))
-					continue;
-				var t = parts.Length > 1 ? g.transform.Find(string.Join("/", parts.Skip(1))) : g.transform;
-				if (t != null && t.gameObject.activeInHierarchy)
-					return t.gameObject;
-			}
-			return null;
+			return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && OnPath(g.transform, parts, parts.Length - 1, path.StartsWith("/")));
+		}
+		static bool OnPath(Transform t, string[] parts, int i, bool fromRoot)
+		{
+			if (t == null || t.name != parts[i])
+				return false;
+			return i == 0 ? !fromRoot || t.parent == null : OnPath(t.parent, parts, i - 1, fromRoot);
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
