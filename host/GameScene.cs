@@ -134,11 +134,8 @@ public static partial class Scenes
 		end.labelGems = Label("LabelGems", end.buyDialog);
 		Buttons(end.buyDialog, endGo, "ButtonBuy", "ButtonExit");
 		end.notEnoughGems = Obj("NotEnoughGems", endGo, false);
-		var modalGo = Obj("Modal");
-		var modal = modalGo.AddComponent<Modal>();
-		modal.modalCamera = ModalWindow(modalGo, out modal.okButton);
 		// The run is over and time stays frozen when the buy-gems panel closes.
-		GemPanels(Obj("BuyGems", endGo, false), end.notEnoughGems, end.buyDialog, modal).changeTimeScale = false;
+		GemPanels(Obj("BuyGems", endGo, false), end.notEnoughGems, end.buyDialog, MessageModal(null)).changeTimeScale = false;
 		end.countdownObject = Obj("Countdown", endGo);
 		end.labelCountdown = Label("LabelCountdown", end.countdownObject);
 		end.hud = hudGo;

@@ -15,9 +15,7 @@ public static partial class Scenes
 		var controller = gui.AddComponent<GuiController>();
 		controller.missionsAsset = new TextAsset { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "missions.json")) };
 
-		var modalGo = Obj("Modal", gui);
-		var modal = modalGo.AddComponent<Modal>();
-		modal.modalCamera = ModalWindow(modalGo, out modal.okButton);
+		var modal = MessageModal(gui);
 		var cavemanGo = Obj("CavemanModal", gui);
 		var cavemanModal = cavemanGo.AddComponent<CavemanModal>();
 		cavemanModal.modalCamera = ModalWindow(cavemanGo, out cavemanModal.okButton);
@@ -193,6 +191,16 @@ public static partial class Scenes
 		Label("Message", notEnoughGo, "Not enough gems");
 		Buttons(notEnoughGo, notEnoughGo, "ButtonBack", "ButtonBuyGems");
 		return buyGems;
+	}
+
+	/// <summary>
+	/// The message dialog "Modal" that the buy-gems panels and the results use.
+	/// </summary>
+	static Modal MessageModal(GameObject parent)
+	{
+		var modal = Obj("Modal", parent).AddComponent<Modal>();
+		modal.modalCamera = ModalWindow(modal.gameObject, out modal.okButton);
+		return modal;
 	}
 
 	/// <summary>

@@ -126,7 +126,8 @@ public static class Program
 		}
 		foreach (string text in Engine.gui)
 			Console.WriteLine(text);
-		var main = GameObject.Find("Static") == null ? null : GameObject.Find("Static").GetComponent<MainScript>();
+		var holder = GameObject.Find("Static");
+		var main = holder == null ? null : holder.GetComponent<MainScript>();
 		object weapon = main == null ? "-" : typeof(MainScript).GetField("weapon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 		Console.WriteLine("status scene={0} meters={1} gems={2} state={3} form={4} weapon={5} balance={6}",
 			Application.loadedLevelName, GameStats.currentMeters, GameStats.coins, GameStats.state,

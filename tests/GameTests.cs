@@ -44,7 +44,6 @@ public class GameJobTests
 	}
 
 	const string GeyserAndHoleMissions = "{\"FBautorized\":2,\"tutorial\":1,\"missionInit\":1,\"Mission1key\":\"geyserJump\",\"Mission1value\":1,\"Mission1desc\":\"Geyser\",\"Mission2key\":\"killedBy.Hole\",\"Mission2value\":1,\"Mission2desc\":\"Hole\"}";
-	const string PauseMissions = "click Hud/ButtonPause\nclick PausePanel/ButtonMissions\nwait 0.1\nshow\nclick Missions/Camera/ButtonClose\n";
 
 	[Fact]
 	public void SpikesSlowGeyserLaunchesAndHoleKills()

@@ -31,7 +31,7 @@ public class MissionTests
 	[Fact]
 	public void MetMissionIsTickedDuringRunThenCountedAndReplacedAtEnd()
 	{
-		var play = Run(ToGame + Tap + Ok + "wait 4.5\nclick Hud/ButtonPause\nclick PausePanel/ButtonMissions\nwait 0.1\nshow\nclick Missions/Camera/ButtonClose\n" + ToEnd, Prefs(""));
+		var play = Run(ToGame + Tap + Ok + "wait 4.5\n" + PauseMissions + ToEnd, Prefs(""));
 		Assert.Contains("sprite Missions/Camera/Content/Mission1/Complete", play.Shows[0]);
 		Assert.DoesNotContain("Mission2/Complete", play.Shows[0]);
 		Assert.DoesNotContain("Mission3/Complete", play.Shows[0]);

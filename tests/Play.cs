@@ -22,6 +22,10 @@ public class Play
 	/// From the start to the end panel after the run falls into the hole at 526 m.
 	/// </summary>
 	public const string ToHole = ToGame + Tap + "wait 91\n";
+	/// <summary>
+	/// Pauses, shows the missions panel from the pause panel, and closes it.
+	/// </summary>
+	public const string PauseMissions = "click Hud/ButtonPause\nclick PausePanel/ButtonMissions\nwait 0.1\nshow\nclick Missions/Camera/ButtonClose\n";
 	public const string Continue = "click EndOfGame/First/ButtonContinue\nwait 0.1\nclick EndOfGame/BuyDialog/ButtonBuy\n";
 
 	public string Output;

@@ -154,8 +154,8 @@ static class Program
 	/// </summary>
 	static JsonArray Board(IEnumerable<string> who, string me, int days)
 	{
-		var rows = who.Distinct().Select(id => users[id]).Where(u => Best(u, days) >= 0).OrderByDescending(u => Best(u, days))
-			.Select(u => (JsonNode)new JsonObject { ["id"] = u.uid, ["username"] = u.name, ["score"] = Best(u, days).ToString(), ["me"] = u.uid == me ? "1" : "0" });
+		var rows = who.Distinct().Select(id => (user: users[id], best: Best(users[id], days))).Where(r => r.best >= 0).OrderByDescending(r => r.best)
+			.Select(r => (JsonNode)new JsonObject { ["id"] = r.user.uid, ["username"] = r.user.name, ["score"] = r.best.ToString(), ["me"] = r.user.uid == me ? "1" : "0" });
 		return new JsonArray(rows.ToArray());
 	}
 }

@@ -124,10 +124,10 @@ namespace UnityEngine
 			var p = transform.position + motion;
 			isGrounded = false;
 			float floor = 0;
+			float x0 = p.x + center.x - size.x / 2, x1 = x0 + size.x;
 			foreach (var box in Engine.Colliders().OfType<BoxCollider>().Where(b => !b.isTrigger).ToArray())
 			{
 				Vector3 lo = box.Min, hi = box.Max;
-				float x0 = p.x + center.x - size.x / 2, x1 = x0 + size.x;
 				if (x1 >= lo.x && x0 <= hi.x && bottom >= hi.y - 0.01f && hi.y > floor)
 					floor = hi.y;
 			}

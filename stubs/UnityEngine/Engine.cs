@@ -238,7 +238,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
 			Time.frameCount++;
-			var live = objects.Where(g => g.activeInHierarchy).SelectMany(Behaviours).ToArray();
+			var live = Objects.SelectMany(Behaviours).ToArray();
 			foreach (var m in live)
 				if (!m.started && m.enabled && m.gameObject.activeInHierarchy && !m.destroyed) { m.started = true; Call(m, "Start"); }
 			foreach (var m in live)
@@ -253,22 +253,22 @@ namespace UnityEngine
 				else if (t.owner != null && t.owner.gameObject.activeInHierarchy) Call(t.owner, t.method);
 			}
 			Physics(Time.deltaTime);
-			foreach (var a in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToArray())
+			foreach (var a in Objects.SelectMany(g => g.components.OfType<Animation>()).ToArray())
 				a.Advance(Time.deltaTime);
 			gui.Clear();
-			foreach (var m in objects.Where(g => g.activeInHierarchy).SelectMany(Behaviours).ToArray())
+			foreach (var m in Objects.SelectMany(Behaviours).ToArray())
 				if (m.enabled && m.gameObject.activeInHierarchy) Call(m, "OnGUI");
 			Input.Clear();
 		}
 
 		internal static IEnumerable<Collider> Colliders()
 		{
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+			return Objects.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
 		}
 
 		static void Physics(float dt)
 		{
-			foreach (var b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+			foreach (var b in Objects.SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
 				if (!b.isKinematic) b.transform.position = b.transform.position + b.velocity * dt;
 			var all = Colliders().ToArray();
 			var now = new HashSet<(Collider, Collider)>();

@@ -97,7 +97,8 @@ namespace UnityEngine
 		public static GameObject Find(string path)
 		{
 			string[] parts = path.TrimStart('/').Split('/');
-			return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && OnPath(g.transform, parts, parts.Length - 1, path.StartsWith("/")));
+			bool fromRoot = path.StartsWith("/");
+			return Engine.objects.FirstOrDefault(g => OnPath(g.transform, parts, parts.Length - 1, fromRoot) && g.activeInHierarchy);
 		}
 		static bool OnPath(Transform t, string[] parts, int i, bool fromRoot)
 		{
