@@ -123,6 +123,10 @@ public class GameJobTests
 		Assert.Equal("Default", Status(play.Shows[3], "form"));
 		Assert.Equal("Turbo", Status(play.Shows[4], "state"));
 		Assert.NotEqual("Turbo", Status(play.Shows[5], "state"));
+
+		// This flap lands before the one-second countdown ends; the next flap still works.
+		var flap = Run(ToGame + Tap + "wait 26.4\nbutton Jump\nwait 1.4\nbutton Jump\nwait 0.067\nshow\n");
+		Assert.Equal("Fly2", Status(flap.Shows[0], "state"));
 	}
 }
 
@@ -176,6 +180,11 @@ public class PlayTests
 		Assert.Contains("audio Music/IngameMusic: volume 0.20", play.Shows[3]);
 		Assert.Contains("audio ForestSFX: volume 0.10", play.Shows[3]);
 		Assert.Equal(0.2, play.Prefs.GetProperty("MusicVolume").GetDouble(), 3);
+
+		// Playing again skips "tap to play", so the game starts unpaused.
+		var again = Run(ToMenu + "click Gui/Results/ButtonPlayAgain\nwait 0.5\nshow\n");
+		Assert.Contains("audio Music/IngameMusic", again.Shows[0]);
+		Assert.DoesNotContain("MenuMusic", again.Shows[0]);
 	}
 
 	[Fact]
@@ -197,12 +206,13 @@ public class PlayTests
 	[Fact]
 	public void TouchListScrollsWithTheFingerAndCoastsAfterRelease()
 	{
-		var play = Run("touch Moved 0 0 0 40\nwait 0.034\nshow\ntouch Ended 0 0 0 12\nwait 0.034\nshow\nwait 0.2\nshow\nwait 2\nshow\nwait 1\nshow\n");
+		var play = Run("touch Moved 0 0 0 40\nwait 0.034\nshow\ntouch Ended 0 0 0 12\nwait 0.034\nshow\nwait 0.3\nshow\nwait 0.1\nshow\nwait 2\nshow\nwait 1\nshow\n");
 		Assert.Contains("GUI Button Btn 1 y=-40", play.Shows[0]);
 		Assert.Contains("GUI Button Btn 2 y=56", play.Shows[0]);
 		int Y(string show) => int.Parse(show.Split("\n").First(l => l.StartsWith("GUI Button Btn 1 ")).Split("y=")[1]);
 		Assert.True(Y(play.Shows[2]) < Y(play.Shows[1]) - 20);
 		Assert.True(Y(play.Shows[3]) < Y(play.Shows[2]));
-		Assert.Equal(Y(play.Shows[3]), Y(play.Shows[4]));
+		Assert.True(Y(play.Shows[4]) <= Y(play.Shows[3]));
+		Assert.Equal(Y(play.Shows[4]), Y(play.Shows[5]));
 	}
 }

@@ -5,6 +5,7 @@ using Xunit;
 /// <summary>
 /// The rules under the missions and the end of a run, on the game's own classes.
 /// </summary>
+[Collection("Engine")]
 public class MissionRuleTests
 {
 	static void Mission(int slot, string key, int value)

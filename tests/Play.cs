@@ -101,18 +101,63 @@ public sealed class Server : IDisposable
 
 	public Server()
 	{
+		int port = FreePort();
+		Url = "http://127.0.0.1:" + port;
+		process = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port) { RedirectStandardOutput = true });
+		process.StandardOutput.ReadLine();
+	}
+
+	public static int FreePort()
+	{
 		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Url = "http://127.0.0.1:" + port;
-		process = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port) { RedirectStandardOutput = true });
-		process.StandardOutput.ReadLine();
+		return port;
 	}
 
 	public void Dispose()
 	{
 		process.Kill();
 		process.Dispose();
+	}
+}
+
+/// <summary>
+/// A server on a free port of this machine that signs in and answers every other request with an
+/// empty error, as a connection lost after signing in would.
+/// </summary>
+public sealed class SignInOnly : IDisposable
+{
+	public readonly string Url = "http://127.0.0.1:" + Server.FreePort();
+	readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+
+	public SignInOnly()
+	{
+		listener.Prefixes.Add(Url + "/");
+		listener.Start();
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			try
+			{
+				while (true)
+				{
+					var context = listener.GetContext();
+					bool login = context.Request.QueryString["type"] == "login";
+					context.Response.StatusCode = login ? 200 : 503;
+					if (login)
+						context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("session"));
+					context.Response.Close();
+				}
+			}
+			catch (System.Net.HttpListenerException)
+			{
+			}
+		});
+	}
+
+	public void Dispose()
+	{
+		listener.Close();
 	}
 }

@@ -165,5 +165,9 @@ public class SocialTests
 		Assert.DoesNotContain("Gui/Results/Grid", play.Shows[0]);
 		Assert.Contains("Gui/MyStats/", play.Shows[1]);
 		Assert.DoesNotContain("Gui/Results/", play.Shows[1]);
+
+		using var signInOnly = new SignInOnly();
+		var failed = Run(ToMenu + "show\n", Signed, signInOnly.Url);
+		Assert.Contains("label Gui/Results/item_0/Message: No network connection", failed.Shows[0]);
 	}
 }

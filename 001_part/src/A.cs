@@ -116,9 +116,9 @@ private int numFireballs;
 			playerTimeCounter = GameStats.rockDuration;			
 			Object.Destroy(player);
 			player = ObjectCreator.Create(playerRollingRock, new Vector3(0, yPos, 0), Quaternion.identity);
-			// For the rolling rock, GameStats.player is the CavemanLocator object found by name,
-			// not the spawned root.
-			GameStats.player = GameObject.Find("CavemanLocator").gameObject;
+			// For the rolling rock, GameStats.player is the new form's CavemanLocator object, not
+			// the spawned root.
+			GameStats.player = player.GetComponent<PlayerRollingRockControler>().cavemanLocator.gameObject;
 			playerScript = player.GetComponent("Player") as Player;
 			playerScript.SetWeapon(weapon);
 			playerType = "RollingRock";

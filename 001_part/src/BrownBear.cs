@@ -81,10 +81,14 @@ public class BrownBear : MonoBehaviour
 		// Resets x relative to the parent, so a reused bear starts at its spawn point.
 		transform.localPosition = new Vector3(0, transform.localPosition.y, transform.localPosition.z);
 		puf.Stop();
-		// The tag is reset only after a death, so a bear that was never hit keeps its tag.
+		// The tag and trigger zones are reset only after a death, so a bear that was never hit
+		// keeps its tag.
 		if (dead)
 		{
 			tag = "Obstacle03";
+			attack.SetActive(true);
+			standUp.SetActive(true);
+			standUpAttack.SetActive(true);
 			dead = false;
 		}
 	}

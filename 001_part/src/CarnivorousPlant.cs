@@ -58,10 +58,12 @@ public class CarnivorousPlant : MonoBehaviour
 	public virtual void OnEnable()
 	{
 		puf.Stop();
-		// The tag is restored only after a death, so a plant that was never hit keeps its tag.
+		// The tag and attack zone are restored only after a death, so a plant that was never hit
+		// keeps its tag.
 		if (dead)
 		{
 			tag = "Obstacle02";
+			attack.SetActive(true);
 			dead = false;
 		}
 	}

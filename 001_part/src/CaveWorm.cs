@@ -102,6 +102,7 @@ public class CaveWorm : MonoBehaviour
 		if(dead)
 		{
 			this.tag = "Obstacle03";	
+			attack.SetActive(true);
 			dead = false;
 		}
 

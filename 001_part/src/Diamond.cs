@@ -32,6 +32,7 @@ public class Diamond : MonoBehaviour
 	public virtual void OnEnable()
 	{
 		pufCoin.Stop();
+		magnetActivated = false;
 	}
 	public virtual void Update()
 	{

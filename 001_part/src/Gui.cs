@@ -37,7 +37,7 @@ public class Gui : MonoBehaviour
                 // since release.
                 float speed = Mathf.Lerp(scrollVelocity, 0f, t);
                 scrollPosition.y += speed * Time.deltaTime;
-                if (t >= inertiaDuration) scrollVelocity = 0f;
+                if (t >= 1f) scrollVelocity = 0f;
             }
             return;
         }

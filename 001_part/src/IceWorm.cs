@@ -94,6 +94,7 @@ public class IceWorm : MonoBehaviour
 		if(dead)
 		{
 			this.tag = "Obstacle03";
+			attack.SetActive(true);
 			dead = false;
 		}
 		

@@ -93,6 +93,7 @@ public class LavaWorm : MonoBehaviour
 		if(dead)
 		{
 			this.tag = "Obstacle03";	
+			attack.SetActive(true);
 			dead = false;
 		}
 

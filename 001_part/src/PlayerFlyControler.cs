@@ -117,6 +117,7 @@ public class PlayerFlyControler : Player {
 					break;
 				case PlayerState.Fly3:
 				caveman.animation.CrossFade("CM_FlyRun");
+				flyCountdown -= Time.deltaTime;
 					break;
 			}
 			

@@ -125,6 +125,9 @@ public class PolarBear : MonoBehaviour
 		if(dead)
 		{
 			this.tag = "Obstacle03";	
+			attack.SetActive(true);
+			standUp.SetActive(true);
+			standUpAttack.SetActive(true);
 			dead = false;
 		}
 

@@ -125,6 +125,7 @@ public class Sabretooth : MonoBehaviour
 		if(dead)
 		{
 			this.tag = "Obstacle03";	
+			attack.SetActive(true);
 			dead = false;
 		}
 

@@ -40,6 +40,8 @@ public class Sound : MonoBehaviour
                     isPlaying = true;
                     Pause();
                 }
+                else
+                    isPlaying = false;
             }
         }
         else

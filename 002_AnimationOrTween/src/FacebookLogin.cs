@@ -54,7 +54,7 @@ public class FacebookLogin : MonoBehaviour
 
 	IEnumerator Login()
 	{
-		WWW www = new WWW("http://server.example/rc_app/api/?type=login&token=" + FacebookAndroid.getAccessToken() + "&unique_id=" + PlayerPrefs.GetString("AppId"));
+		WWW www = new WWW("https://server.example/rc_app/api/?type=login&token=" + FacebookAndroid.getAccessToken() + "&unique_id=" + PlayerPrefs.GetString("AppId"));
 		yield return www;
 		if (www.error != null || www.text.Trim() == string.Empty || www.text.Trim().StartsWith("error"))
 		{

@@ -77,7 +77,7 @@ public class FriendStats : MonoBehaviour {
 	}
 	
 	System.Collections.IEnumerator GetFriendsInfo() {
-			WWW www = new WWW("http://server.example/rc_app/api/?type=get_info&token="+GameStats.session+"&uid="+GameStats.friends_id);
+			WWW www = new WWW("https://server.example/rc_app/api/?type=get_info&token="+GameStats.session+"&uid="+GameStats.friends_id);
 			yield return www;
 			if(www.error == null) {
 				var info = SimpleJSON.JSONNode.Parse(www.text);

@@ -83,12 +83,13 @@ public class HUD : MonoBehaviour
 			}
 		}
 		
-		// Fill animation over 0.5 s: numLine grows from about -initWeapons to initWeapons. Example
+		// Fill animation over 0.5 s: numLine grows from about -initWeapons up to the last line,
+		// initWeapons - 1, even when a frame jumps past it. Example
 		// with initWeapons 10 and 0.3 s left: ceil((1 - 0.6) * 10) = 4, so lines 0 to 4 are on.
 		// Only the second half of the window yields indices in 0..initWeapons-1.
 		if (incTimeWeapons > 0)
 		{
-			int numLine = (int)Mathf.Ceil((1 - 2 * incTimeWeapons) * (float)initWeapons);
+			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimeWeapons) * (float)initWeapons), initWeapons - 1);
 			
 			if (numLine >= 0 && numLine < initWeapons && lastNumWeapons != numLine)
 			{
@@ -112,7 +113,7 @@ public class HUD : MonoBehaviour
 		
 		if (incTimePowerUps > 0)
 		{
-			int numLine = (int)Mathf.Ceil((1 - 2 * incTimePowerUps) * (float)initPowerUps);
+			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimePowerUps) * (float)initPowerUps), initPowerUps - 1);
 			
 			if (numLine >= 0 && numLine < initPowerUps && lastNumPowerUps != numLine)
 			{
@@ -208,6 +209,7 @@ public class HUD : MonoBehaviour
 	/// </summary>
 	private void initNumWeapons(int num)
 	{
+		incTimeWeapons = 0;
 		setNumWeapons(0);
 		
 		lastNumWeapons = -1;
@@ -217,6 +219,7 @@ public class HUD : MonoBehaviour
 
 	private void initNumPowerUps(int num)
 	{
+		incTimePowerUps = 0;
 		setNumPowerUps(0);
 		
 		lastNumPowerUps = -1;

@@ -79,6 +79,8 @@ public class Pause : MonoBehaviour
 		// With no mission key stored there is nothing to show, so the missions button is disabled.
 		if (PlayerPrefs.GetString ("Mission1key") == string.Empty && PlayerPrefs.GetString ("Mission2key") == string.Empty && PlayerPrefs.GetString ("Mission3key") == string.Empty) {
 			btnMissions.isEnabled = false;
+		}else{
+			btnMissions.isEnabled = true;
 		}
 
 		// Sliders are reloaded from PlayerPrefs on every show so they match values changed

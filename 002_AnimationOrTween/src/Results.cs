@@ -138,7 +138,7 @@ public class Results : MonoBehaviour
 								}
 						}
 				}
-				// The id list is sent as Base64 of its JSON text, so it can go into the query
+				// The id list is sent as Base64 of its JSON text, escaped for the query
 				// string.
 				string uidList = System.Convert.ToBase64String (System.Text.ASCIIEncoding.ASCII.GetBytes (idList.ToString ()));
 
@@ -146,13 +146,13 @@ public class Results : MonoBehaviour
 						uidList = "WyIxMDAwMDA1NDI1OTI3MDIiLCAiMTAwMDA1NTc1MTg0MTMzIiwgIjYwNjM2OTA4NiIsICIxMTEwMDA2ODc3IiwgIjc5MjEwOTM1MyJd";
 				}
 				
-				WWW www = new WWW ("https://games.runner-studio.example/rc_app/api/?type=results&token=" + GameStats.session + "&list=" + uidList + GameStats.update_score);
+				WWW www = new WWW ("https://games.runner-studio.example/rc_app/api/?type=results&token=" + GameStats.session + "&list=" + WWW.EscapeURL (uidList) + GameStats.update_score);
 		
 				yield return www;
 				resultsLoaded = true;
-				// Only the exact reply "error:results" counts as a failure; any other text is
-				// parsed as the list.
-				if (!(www.text.Trim () == "error:results")) {
+				// A failed request or the exact reply "error:results" counts as a failure; any
+				// other text is parsed as the list.
+				if (www.error == null && !(www.text.Trim () == "error:results")) {
 
 						resList = JSON.Parse (www.text.Trim ());
 						PopulateList ();

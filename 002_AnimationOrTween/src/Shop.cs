@@ -60,6 +60,7 @@ public class Shop : MonoBehaviour
                 NGUITools.SetActive(gameObject, false);
                 break;
             case "ButtonBuyMore":
+                com.soomla.unity.StoreController.StoreClosing();
                 disableEvents();
                 NGUITools.SetActive(buyGems, true);
                 NGUITools.SetActive(gameObject, false);
@@ -160,11 +161,12 @@ public class Shop : MonoBehaviour
         com.soomla.unity.Events.OnItemPurchased -= OnItemPurchased;
     }
     /// <summary>
-    /// This leaves the shop for the "not enough gems" screen and drops the store event handlers on
-    /// the way out.
+    /// This leaves the shop for the "not enough gems" screen, closing the store session and dropping
+    /// the store event handlers on the way out.
     /// </summary>
     private void showNotEnoughGems()
     {
+        com.soomla.unity.StoreController.StoreClosing();
         disableEvents();
         NGUITools.SetActive(notEnoughGems, true);
         NGUITools.SetActive(gameObject, false);

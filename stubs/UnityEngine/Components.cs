@@ -167,6 +167,8 @@ namespace UnityEngine
 		public Texture2D texture;
 		public bool isDone = true;
 
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+
 		public WWW(string url)
 		{
 			string server = System.Environment.GetEnvironmentVariable("GAME_SERVER");
