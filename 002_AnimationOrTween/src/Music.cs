@@ -59,7 +59,7 @@ public class Music : MonoBehaviour
 
             // On resume, or on entering the game unpaused, the menu track is stopped and the in-game
             // track becomes current. The check at the end of Update then starts it.
-            if (Time.timeScale == 1 && !GameStats.pause && (paused || currentMusicObject == menuMusic))
+            if (Time.timeScale == 1 && !GameStats.pause && currentMusicObject == menuMusic)
             {
                 paused = false;
 
