@@ -358,7 +358,7 @@ private int numFireballs;
 	
 	public  bool Invulnerability ( ) { return invulnerabilityCounter > 0; }
 	/// <summary>
-	/// Every shot adds to the mission counter. At zero ammo the player falls back to NO_WEAPON.
+	/// Every shot adds to the mission counter. At zero ammo the player falls back to the cudgel.
 	/// </summary>
 	public  void DecreaseWeaponsCount ( ) {
 		switch (weapon) {
@@ -677,7 +677,7 @@ public void  Update (  ) {
         Transform tg = null;
         
         // A hole tile is never placed twice in a row. About one in five recycles (Random.value
-        // above 0.8) brings the hole, but never during NO_HOLES or NO_PROPS, so the run into a
+        // above 0.8) brings the hole, but never during NoHoles or NoProps, so the run into a
         // transition stays solid.
         if (g2 != groundHole) {
         	if (levelState != LevelState.NoHoles && 
@@ -762,7 +762,7 @@ public void  Update (  ) {
                 }
             }
             
-            // pauseEarlier entries stop at the start of NO_HOLES, and some entries are barred for
+            // pauseEarlier entries stop at the start of NoHoles, and some entries are barred for
             // the current player form. These cases only clear the force flag and keep the old
             // pause, so they are tried again next frame.
             if (levelState == LevelState.NoHoles && randomObjects[i].pauseEarlier == true)
@@ -777,7 +777,7 @@ public void  Update (  ) {
             GameObject tmp = null;
                       
             float objLocator = 0;
-            // HIGH obstacles spawn between height 1 and 6, LOW between 3.5 and 6. Other types stay
+            // Air obstacles spawn between height 1 and 6, DiamondAir between 3.5 and 6. Other types stay
             // at 0.
             if (randomObjects[i].objectType == RandomObjectType.Air) 
                 objLocator = Random.Range(1.0f, 6.0f);
