@@ -47,19 +47,19 @@ public class Bat : MonoBehaviour
 			GameObject go = null;
 
 			// Four gems: left and right at 0.5 offset and 2 up, centre at 2 up and 2.5 up.
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x - 0.5f, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2.5f, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x + 0.5f, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 

@@ -40,19 +40,19 @@ public class BrownBear : MonoBehaviour
 			GameObject go = null;
 
 			// Same four-gem layout as Bat: 0.5 either side at 2 up, centre at 2 and 2.5 up.
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x - 0.5f, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2.5f, go.transform.position.z);
 
-			go = ObjectCreator.Create(diamond) as GameObject;
+			go = ObjectCreator.Create(diamond);
 			go.transform.position = new Vector3(transform.position.x + 0.5f, go.transform.position.y, go.transform.position.z);
 			go.transform.position = new Vector3(go.transform.position.x, transform.position.y + 2, go.transform.position.z);
 

@@ -33,7 +33,7 @@ public class CaveWorm : MonoBehaviour
 			Vector3 position;
 			// Four diamonds are placed relative to the worm: at x offsets -0.5, 0 and +0.5 at
 			// height +2, plus one at +2.5 above centre.
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x-0.5f;
 			dia.transform.position = position;
@@ -42,7 +42,7 @@ public class CaveWorm : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -51,7 +51,7 @@ public class CaveWorm : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -60,7 +60,7 @@ public class CaveWorm : MonoBehaviour
 			position.y = transform.position.y+2.5f;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x+0.5f;
 			dia.transform.position = position;

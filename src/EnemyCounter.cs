@@ -20,12 +20,12 @@ public class EnemyCounter : MonoBehaviour
     {
         touched = false;
         dead = false;
-        Missions.enemiesCount[enemy] = 1 + (int)Missions.enemiesCount[enemy];
+        Missions.enemiesCount[enemy] = 1 + Missions.enemiesCount[enemy];
     }
 
     void Dead()
     {
-        Missions.enemiesDead[enemy] = 1 + (int)Missions.enemiesDead[enemy];
+        Missions.enemiesDead[enemy] = 1 + Missions.enemiesDead[enemy];
         dead = true;
     }
 
@@ -35,6 +35,6 @@ public class EnemyCounter : MonoBehaviour
     void JumpOver()
     {
         if (!dead)
-            Missions.jumpOver[enemy] = 1 + (int)Missions.jumpOver[enemy];
+            Missions.jumpOver[enemy] = 1 + Missions.jumpOver[enemy];
     }
 }

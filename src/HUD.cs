@@ -89,7 +89,7 @@ public class HUD : MonoBehaviour
 		// Only the second half of the window yields indices in 0..initWeapons-1.
 		if (incTimeWeapons > 0)
 		{
-			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimeWeapons) * (float)initWeapons), initWeapons - 1);
+			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimeWeapons) * initWeapons), initWeapons - 1);
 			
 			if (numLine >= 0 && numLine < initWeapons && lastNumWeapons != numLine)
 			{
@@ -113,7 +113,7 @@ public class HUD : MonoBehaviour
 		
 		if (incTimePowerUps > 0)
 		{
-			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimePowerUps) * (float)initPowerUps), initPowerUps - 1);
+			int numLine = Mathf.Min((int)Mathf.Ceil((1 - 2 * incTimePowerUps) * initPowerUps), initPowerUps - 1);
 			
 			if (numLine >= 0 && numLine < initPowerUps && lastNumPowerUps != numLine)
 			{

@@ -30,7 +30,7 @@ public class LavaWorm : MonoBehaviour
 			GameObject dia = null;
 			Vector3 position;
 			// Four diamonds: three at y +2 across x -0.5, 0, +0.5, one at y +2.5 in the middle.
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x-0.5f;
 			dia.transform.position = position;
@@ -39,7 +39,7 @@ public class LavaWorm : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -48,7 +48,7 @@ public class LavaWorm : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -57,7 +57,7 @@ public class LavaWorm : MonoBehaviour
 			position.y = transform.position.y+2.5f;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x+0.5f;
 			dia.transform.position = position;

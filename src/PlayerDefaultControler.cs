@@ -390,19 +390,19 @@ public override void OnTriggerEnter(Collider other){
 			
 			// The bow fires three arrows in a spread: straight, 35 degrees up and 35 degrees down.
 			if (weapon.name == "Bow"){
-				go = ObjectCreator.Create(weapon) as GameObject;
+				go = ObjectCreator.Create(weapon);
 				go.transform.position = new Vector3(transform.position.x, transform.position.y, go.transform.position.z);
 				go.transform.position = new Vector3(go.transform.position.x, yPosition, go.transform.position.z);
 				go.rigidbody.velocity = new Vector3(20, 1,0);
 				
-				go = ObjectCreator.Create(weapon) as GameObject;
+				go = ObjectCreator.Create(weapon);
 				go.transform.position = new Vector3(transform.position.x, transform.position.y, go.transform.position.z);
 				go.transform.position = new Vector3(go.transform.position.x, yPosition, go.transform.position.z);
 				
 				go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, go.transform.eulerAngles.y, go.transform.eulerAngles.z + 35);
 				go.rigidbody.velocity = new Vector3(15, 15,0);
 				
-				go = ObjectCreator.Create(weapon) as GameObject;
+				go = ObjectCreator.Create(weapon);
 				go.transform.position = new Vector3(transform.position.x, transform.position.y, go.transform.position.z);
 				go.transform.position = new Vector3(go.transform.position.x, yPosition, go.transform.position.z);
 				
@@ -410,7 +410,7 @@ public override void OnTriggerEnter(Collider other){
 				go.rigidbody.velocity = new Vector3(15, -15,0);
 				
 			} else {
-				go = ObjectCreator.Create(weapon) as GameObject;
+				go = ObjectCreator.Create(weapon);
 				go.transform.position = new Vector3(transform.position.x, transform.position.y, go.transform.position.z);
 				go.transform.position = new Vector3(go.transform.position.x, yPosition, go.transform.position.z);
 				if (weapon != torch){

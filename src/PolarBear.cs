@@ -44,7 +44,7 @@ public class PolarBear : MonoBehaviour
 			GameObject dia = null;
 			Vector3 position;
 			// Diamond layout: x -0.5, 0, +0.5 at y +2 and x 0 at y +2.5, all relative to the bear.
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x-0.5f;
 			dia.transform.position = position;
@@ -53,7 +53,7 @@ public class PolarBear : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -62,7 +62,7 @@ public class PolarBear : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -71,7 +71,7 @@ public class PolarBear : MonoBehaviour
 			position.y = transform.position.y+2.5f;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x+0.5f;
 			dia.transform.position = position;

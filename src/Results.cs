@@ -192,7 +192,7 @@ public class Results : MonoBehaviour
 								if (me == "1") {
 										// The fraction of the list above the player is where the
 										// scroll bar is moved to, so 3 of 10 rows gives 0.3.
-										scroll = (float)i / (float)resList.Count;
+										scroll = (float)i / resList.Count;
 										instantiated.name = "item_0";
 										instantiated.transform.Find ("Name").GetComponent<UILabel> ().text = "You";
 										instantiated.transform.Find ("HighlightMe").gameObject.SetActive (true);

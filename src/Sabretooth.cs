@@ -48,7 +48,7 @@ public class Sabretooth : MonoBehaviour
 			GameObject dia = null;
 			Vector3 position;
 			// Four diamonds at x -0.5, 0, +0.5 with y +2, and x 0 with y +2.5.
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x-0.5f;
 			dia.transform.position = position;
@@ -57,7 +57,7 @@ public class Sabretooth : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -66,7 +66,7 @@ public class Sabretooth : MonoBehaviour
 			position.y = transform.position.y+2;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x;
 			dia.transform.position = position;
@@ -75,7 +75,7 @@ public class Sabretooth : MonoBehaviour
 			position.y = transform.position.y+2.5f;
 			dia.transform.position = position;
 
-			dia = ObjectCreator.Create(diamond) as GameObject;
+			dia = ObjectCreator.Create(diamond);
 			position = dia.transform.position;
 			position.x = transform.position.x+0.5f;
 			dia.transform.position = position;
