@@ -135,8 +135,7 @@ public class EndOfGame : MonoBehaviour {
 				labelCountdown.text = "go";
 			
 			float scale = 100f + 200f * (relTime - Mathf.Floor(relTime));
-			Vector3 newScale = new Vector3(scale, scale, 1f);
-			countdownObject.transform.localScale = newScale;
+			countdownObject.transform.localScale = new Vector3(scale, scale, 1f);
 			
 			if(resumeTime <= 0f) {
 				countdownObject.SetActive(false);

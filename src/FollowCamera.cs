@@ -33,15 +33,13 @@ public class FollowCamera : MonoBehaviour
 			float up = min + (coef * mainScript.Player().Height());
 			up = Mathf.Min(up, max);
 			up = Mathf.Max(up, min);
-			float aa = Mathf.SmoothDamp(transform.position.y, up, ref velocity.y, smoothTime);
 			Vector3 position = transform.position;
-			position.y = aa;
+			position.y = Mathf.SmoothDamp(transform.position.y, up, ref velocity.y, smoothTime);
 			transform.position = position;
 			
 			// The transition follows the camera's smoothed y, not the raw target.
-			float aa2 = transform.position.y;
 			position = transition.position;
-			position.y = aa2;
+			position.y = transform.position.y;
 			transition.position = position;
 		}
 	}

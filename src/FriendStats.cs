@@ -88,8 +88,7 @@ public class FriendStats : MonoBehaviour {
 				int longestFlight = int.Parse(info["longest_flight"]);
 				
 				UILabel username = GameObject.Find("FriendUsername").GetComponent<UILabel>();
-				string un = info["username"];
-				username.text = BinaryAnalysis.UnidecodeSharp.Unidecoder.Unidecode(un);
+				username.text = BinaryAnalysis.UnidecodeSharp.Unidecoder.Unidecode(info["username"]);
 				
 				UILabel rank = GameObject.Find("LabelRankFriend").GetComponent<UILabel>();
 				rank.text = rankFr.ToString();

@@ -232,8 +232,8 @@ public class InviteFriends : MonoBehaviour
 		
 		foreach (Transform go in uIGrid)
 		{
-			string aux = go.transform.Find("Name").GetComponent<UILabel>().text.ToLower();
-			if (aux.Contains(txt) && go.Find("SlicedSprite (ListItem)").GetComponent<UISlicedSprite>().spriteName == "ListItemWide")
+			string friendName = go.transform.Find("Name").GetComponent<UILabel>().text.ToLower();
+			if (friendName.Contains(txt) && go.Find("SlicedSprite (ListItem)").GetComponent<UISlicedSprite>().spriteName == "ListItemWide")
 			{
 				go.gameObject.SetActive(true);
 				go.transform.localPosition = new Vector3(0, -140*index, 0);

@@ -204,9 +204,8 @@ private int numFireballs;
 		
 		if (!GameStats.pause) {
 			//cien jaskiniowca
-			float powerX = playerScript.PosX();
 			Vector3 shadowPos = cavemanShadow.position;
-			shadowPos.x = powerX;
+			shadowPos.x = playerScript.PosX();
 			cavemanShadow.position = shadowPos;
 			// The shadow is hidden while the player is dead or the hole lies 7.3 to 11.5 units
 			// behind it, which is when the player is over the gap.
@@ -224,9 +223,8 @@ private int numFireballs;
 						// height 10 the scale reaches 0.
 						scale = 1-playerScript.Height()/10;				
 					}
-					float shadowX = playerScript.PosX();
 					Vector3 posShadow = cavemanShadow.transform.position;
-					posShadow.x = shadowX;
+					posShadow.x = playerScript.PosX();
 					cavemanShadow.transform.position = posShadow;
 					cavemanShadow.transform.localScale = new Vector3(scale, 1, scale);
 			}
@@ -277,35 +275,29 @@ private int numFireballs;
 	/// </summary>
 	public void  RemoveAllObstacles (  ) {
 		GameObject[] go = null;
-		GameObject obstacle;
 		
 		go = GameObject.FindGameObjectsWithTag("Obstacle01"); 
-		foreach (GameObject obstacleO in go) {
-			obstacle = obstacleO;
+		foreach (GameObject obstacle in go) {
 			obstacle.SendMessage("Puf", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		go = GameObject.FindGameObjectsWithTag("Obstacle02"); 
-		foreach (GameObject obstacleO2 in go) {
-			obstacle = obstacleO2;
+		foreach (GameObject obstacle in go) {
 			obstacle.SendMessage("Puf", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		go = GameObject.FindGameObjectsWithTag("Obstacle03"); 
-		foreach (GameObject obstacleO3 in go) {
-			obstacle = obstacleO3;
+		foreach (GameObject obstacle in go) {
 			obstacle.SendMessage("Puf", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		go = GameObject.FindGameObjectsWithTag("Obstacle05"); 
-		foreach (GameObject obstacleO5 in go) {
-			obstacle = obstacleO5;
+		foreach (GameObject obstacle in go) {
 			obstacle.SendMessage("Puf", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		go = GameObject.FindGameObjectsWithTag("Obstacle06"); 
-		foreach (GameObject obstacleO6 in go) {
-			obstacle = obstacleO6;
+		foreach (GameObject obstacle in go) {
 			obstacle.SendMessage("Puf", SendMessageOptions.DontRequireReceiver);
 		}
 		
@@ -581,16 +573,15 @@ public void  Update (  ) {
             // repeats until the offset differs from the previous outdoor level, so the same level
             // never comes twice in a row.
             if (isCaveLevel) {
-                float rl = 0;
+                float levelOffset = 0;
                 while (true) {
-                    rl = 0.25f * Random.Range(1,4);
-                    if (rl != nextLevelOffset)
+                    levelOffset = 0.25f * Random.Range(1,4);
+                    if (levelOffset != nextLevelOffset)
                         break;
                 }
                       
-                nextLevelOffset = rl;
+                nextLevelOffset = levelOffset;
                
-                float levelOffset = nextLevelOffset;
           				if (levelOffset == 0.25f) {
           				levelType = "FOREST";
 					            forestSFX.FadeIn();
@@ -612,13 +603,11 @@ public void  Update (  ) {
             	levelType = "CAVE";
                 caveSFX.FadeIn();
 
-            	float levelOffset = nextLevelOffset;
-                
-          			if (levelOffset == 0.25f) {
+          			if (nextLevelOffset == 0.25f) {
 					            forestSFX.FadeOut();
-					         	} else if ( levelOffset == 0.5f) {
+					         	} else if ( nextLevelOffset == 0.5f) {
 					            lavaSFX.FadeOut();
-					         	} else if ( levelOffset == 0.75f) {
+					         	} else if ( nextLevelOffset == 0.75f) {
 					            iceSFX.FadeOut();
 					          }
           			 
@@ -629,9 +618,8 @@ public void  Update (  ) {
             
             // Moving the transition to x 0 in world space puts it ahead of the player at the
             // moment the state changes.
-            var transitionPosX = 0;
             Vector3 transitionPos = transition.position;
-            transitionPos.x = transitionPosX;
+            transitionPos.x = 0;
             transition.position = transitionPos;
             
             levelState = LevelState.ShowTransition;
@@ -774,7 +762,7 @@ public void  Update (  ) {
             else if (randomObjects[i].playersDisabled.flyPlayer && mainScript.GetPlayerType() == "Fly")
                 randomObjects[i].SetForce(false);
             else {
-            GameObject tmp = null;
+            GameObject spawned = null;
                       
             float objLocator = 0;
             // Air obstacles spawn between height 1 and 6, DiamondAir between 3.5 and 6. Other types stay
@@ -784,11 +772,11 @@ public void  Update (  ) {
             else if (randomObjects[i].objectType == RandomObjectType.DiamondAir) 
                 objLocator = Random.Range(3.5f, 6.0f);
 
-            tmp = ObjectCreator.Create(randomObjects[i].@object, new Vector3(DISTANCE, objLocator, randomObjects[i].offsetZ), Quaternion.identity);
+            spawned = ObjectCreator.Create(randomObjects[i].@object, new Vector3(DISTANCE, objLocator, randomObjects[i].offsetZ), Quaternion.identity);
 
             // Parenting the obstacle to the world makes it scroll with the world and count toward
             // its x position.
-            tmp.transform.parent = transform;
+            spawned.transform.parent = transform;
             randomObjects[i].SetForce(false);
 
             // After a spawn, the next one of this entry comes after a random distance between
@@ -805,25 +793,24 @@ public void  Update (  ) {
 /// lava, 0.75 ice. The comparisons are exact, so only these four values choose an obstacle set.
 /// </summary>
 public void  setScene ( float offset  ) {
-    float offsetF = offset;
-  	if (offsetF == 0.0f) 
+  	if (offset == 0.0f) 
   	randomObjects = randomPropsCave.randomObjects;
-  	else if (offsetF == 0.25f) {  
+  	else if (offset == 0.25f) {  
     randomObjects = randomPropsForest.randomObjects;
     forestParticle.SetActive(true);				
     }
-   else if (offsetF == 0.5f) {
+   else if (offset == 0.5f) {
     randomObjects = randomPropsLava.randomObjects;
     lavaParticle.SetActive(true);
       
-   } else if (offsetF == 0.75f) {
+   } else if (offset == 0.75f) {
     randomObjects = randomPropsIce.randomObjects;
     iceParticle.SetActive(true);
    }
                    
    InitRandomObjects();
 
-    Vector2 offsetV = new Vector2(0, offsetF);
+    Vector2 offsetV = new Vector2(0, offset);
     frontMaterial.SetTextureOffset("_MainTex", offsetV);
     midMaterial.SetTextureOffset("_MainTex", offsetV);
     backMaterial.SetTextureOffset("_MainTex", offsetV);
@@ -879,13 +866,12 @@ public void  Turbo (  ) {
 /// The rows for the transition strip: forest 0.666, lava 0, ice 0.333.
 /// </summary>
 public void  SetTransitionMaterial ( float offset  ) {
-    float offsetF = offset;
     
-    if (offsetF == 0.25f) {
+    if (offset == 0.25f) {
         transitionMaterial.SetTextureOffset("_MainTex", new Vector2(0, 0.666f));
-    } else if (offsetF == 0.5f) {
+    } else if (offset == 0.5f) {
      transitionMaterial.SetTextureOffset("_MainTex", new Vector2(0, 0));
-    } else if (offsetF == 0.75f) {
+    } else if (offset == 0.75f) {
         transitionMaterial.SetTextureOffset("_MainTex", new Vector2(0, 0.333f));   
         iceParticle.SetActive(true);
     }

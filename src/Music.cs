@@ -31,13 +31,11 @@ public class Music : MonoBehaviour
 
 	void Update()
 	{
-        AudioSource ingameMusicAudio = ingameMusic.audio;
-
         // Volume is reapplied from preferences every frame, so changes in settings take effect at
         // once. A missing key reads as 0.
         float audioVolume = PlayerPrefs.GetFloat("MusicVolume");
         menuMusic.audio.volume = audioVolume;
-        ingameMusicAudio.volume = audioVolume;
+        ingameMusic.audio.volume = audioVolume;
 
         if (Application.loadedLevelName == "Game")
         {

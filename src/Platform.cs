@@ -58,12 +58,11 @@ public class Platform : MonoBehaviour
         // the platforms get one.
         if (obstacles.Length > 0 && !(UnityEngine.Random.value > probability))
         {
-            GameObject newObstacle = ObjectCreator.Create(obstacles[UnityEngine.Random.Range(0, obstacles.Length)],
+            obstacle = ObjectCreator.Create(obstacles[UnityEngine.Random.Range(0, obstacles.Length)],
                 new Vector3(transform.position.x, transform.position.y, transform.position.z),
                 Quaternion.identity);
             // Parenting the obstacle keeps it moving with the platform.
-            newObstacle.transform.parent = transform;
-            obstacle = newObstacle;
+            obstacle.transform.parent = transform;
             haveObstacle = true;
         }
     }

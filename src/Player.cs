@@ -65,7 +65,7 @@ public class Player : MonoBehaviour
         // Covers every renderer under the player, so hiding the body also hides attached parts.
         Component[] parts = this.gameObject.GetComponentsInChildren(typeof(Renderer));
 
-        foreach (Renderer part_ in parts) part_.enabled = v;
+        foreach (Renderer part in parts) part.enabled = v;
     }
 
     public virtual float Height()
@@ -89,21 +89,15 @@ public class Player : MonoBehaviour
 
         if (this.transform.position.y < minH)
         {
-            Vector3 pos;
-            pos = this.transform.position;
-            float tmp;
-            tmp = 0;
-            pos.y = tmp;
+            Vector3 pos = this.transform.position;
+            pos.y = 0;
             this.transform.position = pos;
         }
         // Anything above maxH is pinned to exactly maxH, forming the ceiling of the band.
         if (this.transform.position.y > maxH)
         {
-            Vector3 pos;
-            pos = this.transform.position;
-            float tmp;
-            tmp = maxH;
-            pos.y = tmp;
+            Vector3 pos = this.transform.position;
+            pos.y = maxH;
             this.transform.position = pos;
         }
     }

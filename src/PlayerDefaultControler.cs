@@ -337,8 +337,7 @@ public override void OnTriggerEnter(Collider other){
 			x = x - Time.deltaTime * transform.position.x;
 			transform.position = new Vector3(x, transform.position.y, transform.position.z);
 		} else {
-			float x = float.Epsilon;
-			transform.position = new Vector3(x, transform.position.y, transform.position.z);
+			transform.position = new Vector3(float.Epsilon, transform.position.y, transform.position.z);
 		}
 		
 		moveDirection.y -= gravity * Time.deltaTime;

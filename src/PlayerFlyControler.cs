@@ -123,8 +123,7 @@ public class PlayerFlyControler : Player {
 			
 			moveDirection.y -= gravity * Time.deltaTime;
 			// Keeps the flyer pinned at the same horizontal position.
-			float x = float.Epsilon;
-			transform.position = new Vector3(x, transform.position.y, transform.position.z);
+			transform.position = new Vector3(float.Epsilon, transform.position.y, transform.position.z);
 			controller.Move(moveDirection * Time.deltaTime);
 		    
 		    jumpBtn = false;

@@ -57,15 +57,14 @@ public class PlayerRollingRockControler : Player
         // While invulnerable, no obstacle can end the ride.
         if (mainScript.Invulnerability())
             return;
-        string s = other.tag;
-        if (s == "Obstacle02")
+        if (other.tag == "Obstacle02")
         {
             // Only rolling rocks among these obstacles break the ride apart; others pass through
             // here.
             if (other.name.Contains("RollingRock"))
                 Leaving();
         }
-        else if (s == "Obstacle04")
+        else if (other.tag == "Obstacle04")
             GameStats.state = PlayerState.Hole;
     }
 

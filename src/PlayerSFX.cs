@@ -18,12 +18,11 @@ public class PlayerSFX : Sound
     /// </summary>
     public override void Play(string snd)
     {
-        string s = snd;
-        if (s == "Jump")
+        if (snd == "Jump")
             audio.clip = jump;
-        else if (s == "Die")
+        else if (snd == "Die")
             audio.clip = die;
-        else if (s == "DoubleJump")
+        else if (snd == "DoubleJump")
             audio.clip = doubleJump;
         // Plays directly, bypassing Sound.Play, so isPlaying is not set and pause will not resume
         // it.

@@ -103,9 +103,8 @@ public class PolarBear : MonoBehaviour
 		{
 			// Walks left at 0.9 units per second only while the walk clip plays; e.g. 0.5 s of
 			// walking moves it 0.45 units.
-			float x = transform.position.x - (Time.deltaTime*0.9f);
 			Vector3 position = transform.position;
-			position.x = x;
+			position.x = transform.position.x - (Time.deltaTime*0.9f);
 			transform.position = position;
 		}
 		else
@@ -117,9 +116,8 @@ public class PolarBear : MonoBehaviour
 	public virtual void OnEnable()
 	{
 		// Local x is reset to 0 on every enable so a reused bear starts from its spawn point.
-		int x = 0;
 		Vector3 localPosition = transform.localPosition;
-		localPosition.x = x;
+		localPosition.x = 0;
 		transform.localPosition = localPosition;
 		puf.Stop();
 		if(dead)

@@ -104,9 +104,8 @@ public class Sabretooth : MonoBehaviour
 		if(animation.IsPlaying("Sabretooth_walk"))
 		{
 			// Moves left 0.9 units per second only during the walk clip.
-			float x = transform.position.x - (Time.deltaTime*0.9f);
 			Vector3 position = transform.position;
-			position.x = x;
+			position.x = transform.position.x - (Time.deltaTime*0.9f);
 			transform.position = position;
 		}
 		else
@@ -117,9 +116,8 @@ public class Sabretooth : MonoBehaviour
 	public virtual void OnEnable()
 	{
 		// Reset local x so a reused sabretooth starts at its spawn offset.
-		int x = 0;
 		Vector3 localPosition = transform.localPosition;
-		localPosition.x = x;
+		localPosition.x = 0;
 		transform.localPosition = localPosition;
 		puf.Stop();
 		if(dead)

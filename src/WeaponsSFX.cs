@@ -17,10 +17,9 @@ public class WeaponsSFX : Sound
     /// </summary>
     public override void Play(string snd)
     {
-        string s = snd;
-        if (s == "Spear")
+        if (snd == "Spear")
             audio.clip = spear;
-        else if (s == "Tomahawk")
+        else if (snd == "Tomahawk")
             audio.clip = tomahawk;
         // Plays directly, bypassing Sound.Play, so isPlaying stays unset and pause will not resume
         // it.
