@@ -123,7 +123,7 @@ public class EndOfGame : MonoBehaviour {
 		// resume countdown
 		if(resumeTime > 0f) {
 			resumeTime -= delta;
-			float relTime = 4f / 3f * resumeTime;
+			float relTime = (RESUME_TIME + 1f) / RESUME_TIME * resumeTime;
 			
 			if(relTime > RESUME_TIME)
 				labelCountdown.text = "3";

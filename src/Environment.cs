@@ -10,7 +10,7 @@ public class Environment : MonoBehaviour
 	/// <summary>
 	/// Scales the integer speed to clip speed: 6 × 0.038333334 ≈ 0.23.
 	/// </summary>
-	private float CONST = 0.038333334f;
+	private float CLIP_SPEED_SCALE = 0.038333334f;
 	private bool pause;
 
 	public virtual void Start()
@@ -21,7 +21,7 @@ public class Environment : MonoBehaviour
 	
 	public virtual void UpdateSpeed()
 	{
-		float speed = currentSpeed*CONST;
+		float speed = currentSpeed*CLIP_SPEED_SCALE;
 		
 		front.animation[front.animation.clip.name].speed = speed;
 		// Mid runs at half and back at a quarter of the front layer for parallax; at speed 6 that
@@ -36,7 +36,7 @@ public class Environment : MonoBehaviour
 		if(GameStats.pause != pause)
 		{
 			pause = GameStats.pause;
-			float speed = currentSpeed*CONST;
+			float speed = currentSpeed*CLIP_SPEED_SCALE;
 		
 			if(GameStats.pause)
 			{

@@ -169,9 +169,9 @@ public class InviteFriends : MonoBehaviour
 			
 			for (int i = 0; i < result.Count; i++)
 			{
-				string idI = "item_" + result[i]["uid"].Value;
+				string itemName = "item_" + result[i]["uid"].Value;
 				
-				if (uIGrid.Find(idI + "/SlicedSprite (ListItem)").GetComponent<UISlicedSprite>().spriteName == "ListItemWide")
+				if (uIGrid.Find(itemName + "/SlicedSprite (ListItem)").GetComponent<UISlicedSprite>().spriteName == "ListItemWide")
 				{
 					resultRandom.Add(result[i]);
 				}

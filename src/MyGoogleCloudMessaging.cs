@@ -52,9 +52,9 @@ public class MyGoogleCloudMessaging : MonoBehaviour {
 	{
 		Utils.logObject(dict);
 		string notification = dict["message"] as string;
-		var N = JSONNode.Parse(notification);
-		PlayerPrefs.SetString("adImage", N["image"]);
-		PlayerPrefs.SetString("adUrl", N["link"]);
+		var ad = JSONNode.Parse(notification);
+		PlayerPrefs.SetString("adImage", ad["image"]);
+		PlayerPrefs.SetString("adUrl", ad["link"]);
 	}
 
 	void registrationSucceededEvent(string registrationId)

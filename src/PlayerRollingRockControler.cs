@@ -15,7 +15,7 @@ public class PlayerRollingRockControler : Player
     #region Private
     private bool jumpBtn;
     private bool leaving;
-    private bool uRupu;
+    private bool inHole;
     private float leavingAnimationDuration;
     private float holeAnimationDuration;
     private PlayerState runState;
@@ -73,9 +73,9 @@ public class PlayerRollingRockControler : Player
         base.Update();
         if (GameStats.pause)
             return;
-        // uRupu keeps this branch active after the first frame even if another script changes
+        // inHole keeps this branch active after the first frame even if another script changes
         // GameStats.state.
-        if (GameStats.state == PlayerState.Hole || uRupu)
+        if (GameStats.state == PlayerState.Hole || inHole)
         {
             // The enabled controller marks the first frame of the fall, so the setup below runs
             // once.
@@ -87,7 +87,7 @@ public class PlayerRollingRockControler : Player
                 transform.parent = GameObject.Find("World").transform;
 
                 controller.enabled = false;
-                uRupu = true;
+                inHole = true;
 
                 // The default player takes over at the caveman's current height.
                 mainScript.SetDefaultPlayer(cavemanLocator.position.y);
