@@ -27,7 +27,7 @@ public class GameTests
 	}
 }
 
-public class GameJobTests
+public class GameplayTests
 {
 	[Fact]
 	public void LevelsCycleFromForestThroughCaveWithSpeedTiers()
